@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Web;
+using System.Reflection;
+
+using DevExpress.XtraEditors;
+using DevExpress.XtraWizard;
+
+using InstInterface;
+using SupportLib;
+
+namespace InstHost
+{
+	public partial class InstallerWizardForm : DevExpress.XtraEditors.XtraForm, IProductInstallInstructionProcessor
+	{
+		private void ProcessAssembly(Assembly assembly, string fullsearchedtype, string searchedtype)
+		{
+			IProductInstallInstruction processor = null;
+			ProductDescription availableVersion = null;
+			List<ProductDescription> registeredVersions = null;
+			bool bInstallerAlreadyRegistered = false;
+			Type[] conf = (Type[])assembly.GetTypes();
+			foreach (Type configItem in conf)
+			{
+				// instantiate the class if it implements our iface outside of the iface namespace
+				if (configItem.GetInterface(fullsearchedtype + "." + searchedtype) == null ||
+					configItem.Namespace == fullsearchedtype)
+				{
+					continue;
+				}
+
+				processor = (IProductInstallInstruction)Activator.CreateInstance(configItem);
+
+				// only the first instruction is processed
+				if (unSJR7EkAL != null)
+				{
+					continue;
+				}
+
+				if (String.IsNullOrEmpty(Utils.ActiveChecksum))
+				{
+					Utils.ActiveChecksum = processor.ProductDescription.Checksum;
+				}
+
+				processor.Processor = this;
+
+				Logger.Write(string.Format("Checking if {0}({1}/{2}) already installed...", processor.ProductDescription.Name, processor.ProductDescription.Version, processor.ProductDescription.BuildDate.ToShortDateString()));
+				bInstallerAlreadyRegistered = Utils.CheckProductRegistration(processor.ProductDescription.ShortName, processor.ProductDescription.Checksum, processor.ProductDescription.Name, processor.ProductDescription.Version, out availableVersion, out registeredVersions);
+
+				if (Utils.IsUnixPlatform(Utils.CurrentPlatform()))
+				{
+					if (bInstallerAlreadyRegistered)
+					{
+						Logger.Write(string.Format("Checked {0} (installer version {1}/{2})...", availableVersion.Name, availableVersion.Version, availableVersion.BuildDate.ToShortDateString()));
+
+						if (Compare(processor.ProductDescription.Version, availableVersion.Version) == 0 &&
+							processor.ProductDescription.BuildDate == availableVersion.BuildDate)
+						{
+							string[] formats = availableVersion.Format.Split(new string[] { "|" + availableVersion.Checksum }, StringSplitOptions.RemoveEmptyEntries);
+
+							processor.Installation.Link(formats[0]);
+							processor.Status = ProductInstructionStatusEnum.Linked;
+							Logger.Write(string.Format("[LINKED] - Product {0} installer linked...", processor.ProductDescription.Name));
+						}
+						else
+						{
+							processor.Status = ProductInstructionStatusEnum.Success;
+							Logger.Write(string.Format("[OK]     - Product {0} installer is up to date...", processor.ProductDescription.Name));
+						}
+					}
+					else
+					{
+						processor.Status = ProductInstructionStatusEnum.Success;
+						Logger.Write(string.Format("[OK]     - Product {0} installer is up to date...", processor.ProductDescription.Name));
+					}
+				}
+				else
+				{
+					if (bInstallerAlreadyRegistered)
+					{
+						Logger.Write(string.Format("Checked {0} (installer version {1}/{2})...", availableVersion.Name, availableVersion.Version, availableVersion.BuildDate.ToShortDateString()));
+						processor.Status = ProductInstructionStatusEnum.Success;
+						Logger.Write(string.Format("[OK]     - Product {0} installer is up to date...", processor.ProductDescription.Name));
+					}
+					else if (registeredVersions.Count > 0)
+					{
+						processor.Status = ProductInstructionStatusEnum.Failure;
+						Logger.Write(string.Format("[FAIL]   - Product {0} installer is outdated...", processor.ProductDescription.Name));
+					}
+					else
+					{
+						processor.Status = ProductInstructionStatusEnum.Processing;
+						Logger.Write(string.Format("[NEW]    - Product {0} installer will be installed...", processor.ProductDescription.Name));
+					}
+				}
+
+				// add to the list of registeredProducts
+				DCHJIYoZn6.AddRange(registeredVersions);
+
+				// set the check as the current
+				unSJR7EkAL = processor;
+			}
+		}
+
+		private static int Compare(string a, string b)
+		{
+			string tempAVersion, tempASuffix, tempBVersion, tempBSuffix;
+
+			if (a == b)
+			{
+				return 0;
+			}
+
+			if (a.Contains("-"))
+			{
+				tempAVersion = a.Substring(0, a.IndexOf("-"));
+				tempASuffix = a.Substring(a.IndexOf("-"), a.Length - a.IndexOf("-"));
+			}
+			else
+			{
+				tempAVersion = a;
+				tempASuffix = "";
+			}
+
+			if (b.Contains("-"))
+			{
+				tempBVersion = b.Substring(0, b.IndexOf("-"));
+				tempBSuffix = b.Substring(b.IndexOf("-"), b.Length - b.IndexOf("-"));
+			}
+			else
+			{
+				tempBVersion = b;
+				tempBSuffix = "";
+			}
+
+			Version versionA = new Version(tempAVersion);
+			Version versionB = new Version(tempBVersion);
+
+			if (!versionA.Equals(versionB))
+			{
+				return versionA.CompareTo(versionB);
+			}
+
+			if (tempASuffix == "" && tempBSuffix != "")
+			{
+				return 1;
+			}
+			else if (tempASuffix != "" && tempBSuffix == "")
+			{
+				return -1;
+			}
+			else
+			{
+				return string.Compare(tempASuffix, tempBSuffix);
+			}
+		}
+
+		public void SelectCase()
+		{
+			if (Utils.IsUnixPlatform(Utils.CurrentPlatform()))
+			{
+				S8Dybhg9KC.Text = "Installation Settings";
+				J8nyy6OFha.Text = "Installation Progress";
+
+				// change button text
+				OAxJG2JOK4.Text = "Install!";
+			}
+			else
+			{
+				S8Dybhg9KC.Text = "Setup Settings";
+				J8nyy6OFha.Text = "Setup Progress";
+				OAxJG2JOK4.Text = "Finish";
+			}
+
+			zo2JsRdPSa.SelectedPage = xfYJzfHc81;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+namespace SupportLib
+{
+	public enum LocalizationType
+	{
+		None,
+		Ru,
+		En,
+		Cn
+	}
+}

@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using DevExpress.XtraEditors;
+using InstInterface;
+using SupportLib;
+using SupportLib.Services;
+using InstGlobal;
+namespace InstHost
+{
+	public partial class InstallerWizardForm : DevExpress.XtraEditors.XtraForm, IProductInstallInstructionProcessor
+	{
+		private void InitializeUninstallInstructions(IEnumerable<IProductInstallInstruction> realInstructions, IEnumerable<IProductInstallInstruction> imageInstructions,
+			Func<bool> initFunction)
+		{
+			_productInstallInstructions = new List<IProductInstallInstruction>(realInstructions);
+			_productInstallInstructions.AddRange(imageInstructions);
+			int index = 0;
+			bool dataAgreed = false;
+			_uninstalDetailsControl.IsWarning = false;
+			_uninstalDetailsControl.WarningMessage = this.isCloudWin ? InstallerService.Instance.UninstallWarningForCloud() : string.Empty;
+			_uninstalDetailsControl.AppData = false;
+			_uninstalDetailsControl.AppDataChanged += (sender, e) => 
+			{ 
+				dataAgreed = _uninstalDetailsControl.AppData;
+				SetUninstallInstructions();
+			};
+
+			wizardControl.SelectedPageIndex = index + 1;
+
+			SetProgress(1, "Prepare For Instalation Process");
+			if (!initFunction())
+				return;
+
+			SetProgress(25, "Checking System");
+			bool initRes = false;
+			initRes = _testInstalledSoftwareControl.Initialize(instructions,
+				new IProductInstallInstruction[] 
+				{ this.instructions.Find(s => s.ProductDescription.ProductType == ProductTypeEnum.Data), },
+                InstType.Uninstall, delegate(SupportLib.Services.InstallerStateEnum state)
+				{
+                    if (state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully)
+					{
+                        string deleteResultText = dataAgreed ? DataManager.FullDataDelete(pbCurrAct) : DataManager.SetAsUninstalled();
+						if (String.IsNullOrEmpty(deleteResultText))
+						{
+							Logger.Write("Unistalled from local machine");
+							initRes = true;
+						}
+						else
+						{
+							MessageBox.Show(string.Format(StringTable.CannotClearData, deleteResultText), StringTable.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							return;
+						}
+					}
+					else if (state != SupportLib.Services.InstallerStateEnum.CantStart)
+					{
+						this.PackageName = _testInstalledSoftwareControl.PackageName;
+						_filesOperationsControl.LogFileName = _testInstalledSoftwareControl.LogFileName;
+						initRes = true;
+					}
+
+					_testInstalledSoftwareControl.Initialized = true;
+
+					if (initRes)
+					{
+						this.wizardControl.SelectedPage = this.wpUninstall;
+						SetProgress(100, string.Empty);
+					}
+					else
+					{
+						SetProgress(0, string.Empty);
+					}
+
+					return;
+				});
+
+
+		}
+
+		private void SetProgress(int progressState, string operationName, bool writeToLog = true)
+		{
+			this.Invoke((MethodInvoker)delegate
+			{
+				_filesOperationsControl.Progress = progressState;
+				_filesOperationsControl.OperationText = operationName;
+				if (writeToLog)
+				{
+					Logger.Write(string.Concat(new object[] { "Progress: ", progressState, " - ", operationName }));
+				}
+			});
+		}
+
+		private void UpdateTestProgress(int progress)
+		{
+			this.Invoke((MethodInvoker)delegate
+			{
+				if (progress < 0)
+				{
+					progress = 0;
+				}
+				if (progress > 100)
+				{
+					progress = 100;
+				}
+				_testInstalledSoftwareControl.Progress = progress;
+			});
+		}
+
+		void _filesOperationsControl_InstallerStateChanged(SupportLib.Services.InstallerStateEnum state, SupportLib.Services.InstallerServiceCommand command, MainSupportControl mainCtrl)
+		{
+            bool isSuccess = state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully;
+
+            if (state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully)
+            {
+                if (AppSettings.Instance.Install)
+                {
+					Logger.Write("SetItalsall Done");
+                    if (command == InstallerServiceCommand.None)
+                    {
+						InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.ProcessDb;
+						Logger.Write("Process DB");
+                        return;
+                    }
+                    else if (command == InstallerServiceCommand.ProcessDb)
+                    {
+						Logger.Write("Process WebSite");
+                        InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.ProcessSite;
+                        return;
+                    }
+                }
+            }
+            else if (state == SupportLib.Services.InstallerStateEnum.CantStart)
+            {
+                wizardControl.SelectedPageIndex = 0;
+                _testInstalledSoftwareControl.Initialized = false;
+                Logger.Write(StringTable.CantCreateService, Logger.MessageStatus.ERROR);
+            }
+            else if (state == SupportLib.Services.InstallerStateEnum.ErrorFinished)
+            {
+				string errorMessage = MainSupportControl.GetErrorText(this.CurrentInstruction.ProductType);
+				int endIndex = errorMessage.IndexOf(" (");
+				if (endIndex > 0)
+				{
+					errorMessage = errorMessage.Substring(0, endIndex);
+				}
+				ShowErrorMessage(errorMessage);
+            }
+
+            this.BeginInvoke((MethodInvoker)delegate
+            {
+                if (isSuccess)
+                {
+                    Logger.Write(StringTable.ProductFinishedSuccessfully);
+                    _filesOperationsControl.Progress = 100;
+                    this.EnableCancel = false;
+                    if (AppSettings.Instance.Uninstall)
+                    {
+                        _filesOperationsControl.OperationText = StringTable.SettingUpForInstollingLatest;
+                        this.UninstalledProductsLog.Add(CurrentInstruction);
+                        this.wizardControl.SelectedPage = GetFinishedPage();
+                    }
+                    else
+                    {
+                        _filesOperationsControl.OperationText = StringTable.FinalInstalationStep;
+                        this.FinishedProductsLog.Add(CurrentInstruction);
+                        this.wizardControl.SelectedPage = GetNextInstallPage();
+                    }
+
+                    if (Program.TestSystem)
+                    {
+                        InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
+                    }
+                }
+                else
+                {
+                    this.EnableCancel = false;
+                    Logger.Write(StringTable.InstalationFinishedWitnErrors, Logger.MessageStatus.ERROR);
+                    _filesOperationsControl.Progress = 0;
+                    _filesOperationsControl.OperationText = AppSettings.Instance.Uninstall ? StringTable.UninstallationCanceled : StringTable.InstalationInterrupted;
+                    this.wizardControl.SelectedPage = this.wpOperationsStat;
+                }
+            });
+		}
+
+		void _testInstalledSoftwareControl_InstructionStateChanged(string text, InstallerService.State currState, InstallerServiceCommand command, MainSupportControl mainCtrl)
+		{
+            bool isError = currState == InstallerService.State.Error;
+            string stateText = string.Format("{0} {1}", (string)CommandLogString.ResourceManager.GetObject(command.ToString()), "-");
+            string errorText = isError ? StringTable.error : string.Empty;
+
+            if (command == InstallerServiceCommand.ProcessDryRun
+                || command == InstallerServiceCommand.ProcessDb
+                || command == InstallerServiceCommand.ProcessSite
+                || command == InstallerServiceCommand.ProcessMSSQL
+                )
+            {
+                text = string.Concat(stateText, " - ", text);
+            }
+
+            bool isDone = currState == InstallerService.State.Finished || currState == InstallerService.State.Error;
+            this.BeginInvoke((MethodInvoker)delegate
+			{
+                _testInstalledSoftwareControl.SetText(text);
+				Logger.Write(string.Concat(StringTable.InfoLogField, text));
+                if (isDone)
+				{
+					if (errorText == string.Empty)
+					{
+						wizardControl.SelectedPage = GetFinishedPage();
+					}
+					else
+					{
+						Logger.Write(StringTable.InfoLogField + errorText);
+						MessageBox.Show(string.Format(StringTable.ErrorOccurredLogData, errorText), StringTable.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						wizardControl.SelectedPage = this.wpOperationsStat;
+					}
+				}
+			});
+
+            if (command == InstallerServiceCommand.ProcessMSSQL && isDone && currState == InstallerService.State.Finished)
+            {
+                _testInstalledSoftwareControl.mrThread.WaitOne();
+                _testInstalledSoftwareControl.mrThread.Close();
+                _testInstalledSoftwareControl.mrThread = null;
+			}
+		}
+
+		private void InitializeInstallingProductInstructions(IList<IProductInstallInstruction> instructions, Func<bool> initFunction)
+		{
+            this.instructions = new List<IProductInstallInstruction>(instructions);
+            bool isData = CurrentInstruction.ProductType == InstallerService.DataProductType;
+            bool isFull = this.instructions.Find(p => p.Status == ProductInstructionStatusEnum.Updated) == null;
+            if (isFull && isData)
+            {
+                string deleteResult = DataManager.CleanData(pbCurrAct);
+                if (!string.IsNullOrEmpty(deleteResult))
+                {
+                    MessageBox.Show(string.Format(StringTable.CannotClearData, deleteResult), StringTable.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.Close();
+                    return;
+                }
+                else
+                {
+                    pbCurrAct.OperationText = StringTable.DataClearDone;
+                }
+            }
+			
+			_productInstallInstructions = new List<IProductInstallInstruction>(instructions);
+			
+			int index = 0;
+			this.Invoke((MethodInvoker)delegate
+			{
+				wizardControl.SelectedPageIndex = index + 1;
+			});
+
+			SetProgress(1, "Prepare For Instalation Process");
+			if (!initFunction())
+				return;
+			SetProgress(25, "Checking System");
+            _testInstalledSoftwareControl.Initialized = false;
+            _testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(_testInstalledSoftwareControl_UpdateText);
+            bool initRes = _testInstalledSoftwareControl.Initialize(instructions,
+                new IProductInstallInstruction[] 
+				{ new DataTypeComparer().GetHighestType(this.instructions), }, 
+                InstType.InstallProduct,
+                delegate(SupportLib.Services.InstallerStateEnum state)
+                {
+					if (state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully)
+					{
+						if (Program.TestSystem)
+						{
+							InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
+						}
+
+						if (!AppSettings.Instance.Uninstall)
+						{
+                            DataManager.WriteDataFile(ProductTypeEnum.InstallerOnly);
+                            if (InstallationCanel)
+                            {
+                                Logger.Write(StringTable.SecondTestDoneInstallationCanceled);
+                            }
+                            else
+                            {
+                                Logger.Write(StringTable.SecondTestDone);
+                                this.wizardControl.SelectedPage = this.wpProductInstallTestFinish;
+                            }
+						}
+					}
+					else
+					{
+						Logger.Write(string.Format(StringTable.UnknownOrCancel, state.ToString()), Logger.MessageStatus.ERROR);
+						if (state == SupportLib.Services.InstallerStateEnum.ErrorFinished)
+						{
+							ShowErrorMessage(MainSupportControl.GetErrorText(this._testInstalledSoftwareControl.ProductType));
+						}
+						return;
+					}
+
+					this.wizardControl.SelectedPage = this.wpFilesOperations;
+					_testInstalledSoftwareControl.Initialized = true;
+
+                });
+
+		}
+
+        void _testInstalledSoftwareControl_UpdateText(object sender, UpdateTextEventArgs e)
+        {
+            _filesOperationsControl.OperationText = e.Text;
+        }
+	}
+}
