@@ -9,6 +9,7 @@ using DevExpress.XtraWizard;
 
 using InstInterface;
 using SupportLib;
+using Utils = SupportLib.Utils;
 
 namespace InstHost
 {
@@ -33,7 +34,7 @@ namespace InstHost
 				processor = (IProductInstallInstruction)Activator.CreateInstance(configItem);
 
 				// only the first instruction is processed
-				if (unSJR7EkAL != null)
+				if (__activeInstruction != null)
 				{
 					continue;
 				}
@@ -96,10 +97,10 @@ namespace InstHost
 				}
 
 				// add to the list of registeredProducts
-				DCHJIYoZn6.AddRange(registeredVersions);
+				__otherProducts.AddRange(registeredVersions);
 
 				// set the check as the current
-				unSJR7EkAL = processor;
+				__activeInstruction = processor;
 			}
 		}
 
@@ -160,20 +161,20 @@ namespace InstHost
 		{
 			if (Utils.IsUnixPlatform(Utils.CurrentPlatform()))
 			{
-				S8Dybhg9KC.Text = "Installation Settings";
-				J8nyy6OFha.Text = "Installation Progress";
+				productsWizardPage.Text = "Installation Settings";
+				installWizardPage.Text = "Installation Progress";
 
 				// change button text
-				OAxJG2JOK4.Text = "Install!";
+				doneWizardPage.Text = "Install!";
 			}
 			else
 			{
-				S8Dybhg9KC.Text = "Setup Settings";
-				J8nyy6OFha.Text = "Setup Progress";
-				OAxJG2JOK4.Text = "Finish";
+				productsWizardPage.Text = "Setup Settings";
+				installWizardPage.Text = "Setup Progress";
+				doneWizardPage.Text = "Finish";
 			}
 
-			zo2JsRdPSa.SelectedPage = xfYJzfHc81;
+			wizardControl1.SelectedPage = welcomeWizardPage1;
 		}
 	}
 }

@@ -1,6 +1,9 @@
 namespace InstHost
 {
 	using System;
+	using System.Collections.Generic;
+	using System.Threading;
+	using InstInterface;
 	using SupportLib.Services;
 	using System.Windows.Forms;
 	using DevExpress.Utils;
@@ -10,6 +13,18 @@ namespace InstHost
 	public class TestInstalledSoftwareControl: DevExpress.XtraEditors.XtraUserControl
 	{
 		private bool isShowQuestion;
+
+		private string mainCaption;
+
+		private bool initialized;
+
+		private string packageName;
+
+		private string logFileName;
+
+		private ProductTypeEnum productType;
+
+		public ManualResetEvent mrThread;
 
 		private IContainer components;
 
@@ -85,15 +100,194 @@ namespace InstHost
 			}
 		}
 
+		public bool IsTestEnabled
+		{
+			get
+			{
+				return this.IsShowQuestion;
+			}
+			set
+			{
+				this.IsShowQuestion = value;
+			}
+		}
+
+		public string MainCaption
+		{
+			get
+			{
+				return this.mainCaption;
+			}
+			set
+			{
+				this.mainCaption = value;
+			}
+		}
+
+		public bool Initialized
+		{
+			get
+			{
+				return this.initialized;
+			}
+			set
+			{
+				this.initialized = value;
+			}
+		}
+
+		public string PackageName
+		{
+			get
+			{
+				return this.packageName;
+			}
+			set
+			{
+				this.packageName = value;
+			}
+		}
+
+		public string LogFileName
+		{
+			get
+			{
+				return this.logFileName;
+			}
+			set
+			{
+				this.logFileName = value;
+			}
+		}
+
+		public ProductTypeEnum ProductType
+		{
+			get
+			{
+				return this.productType;
+			}
+			set
+			{
+				this.productType = value;
+			}
+		}
+
 		public event EventHandler TestButtonClicked;
 
 		public event EventHandler SkipButtonClicked;
+
+		public event EventHandler TestFinished;
+
+		public event EventHandler<UpdateTextEventArgs> UpdateText;
 
 		public TestInstalledSoftwareControl()
 		{
 			this.InitializeComponent();
 			this.IsShowQuestion = true;
 			global::SupportLib.Services.InstallerService.OnCommand += new EventHandler<ServiceCommandArgs>(this.OnServiceCommand);
+		}
+
+		public void SetEnabled(bool enabled)
+		{
+			this.IsShowQuestion = enabled;
+		}
+
+		public void SetText(string text)
+		{
+			this.OperationText = text;
+			if (this.UpdateText != null)
+			{
+				this.UpdateText(this, new UpdateTextEventArgs(text));
+			}
+		}
+
+		/// <summary>
+		/// Запускает в отдельном потоке установку (или удаление) инструкций и по окончании вызывает callback.
+		/// </summary>
+		public bool Initialize(IList<IProductInstallInstruction> instructions, IProductInstallInstruction[] images, InstType type, Action<InstallerStateEnum> callback)
+		{
+			if (instructions == null || instructions.Count == 0)
+			{
+				this.Finish(callback, InstallerStateEnum.CantStart);
+				return false;
+			}
+
+			IProductInstallInstruction image = images != null ? Array.Find(images, item => item != null) : null;
+			if (image == null)
+			{
+				image = instructions[0];
+			}
+			this.PackageName = image.ProductDescription.Name;
+			this.ProductType = image.ProductType;
+			this.LogFileName = Logger.LogFileName;
+
+			List<IProductInstallInstruction> list = new List<IProductInstallInstruction>(instructions);
+			ManualResetEvent done = new ManualResetEvent(false);
+			this.mrThread = done;
+			Thread worker = new Thread(() =>
+			{
+				InstallerStateEnum state = InstallerStateEnum.InstallationFinishedSuccesfully;
+				try
+				{
+					foreach (IProductInstallInstruction instruction in list)
+					{
+						this.ProductType = instruction.ProductType;
+						this.ReportText(string.Format(type == InstType.Uninstall ? "Удаление {0}..." : "Установка {0}...", instruction.ProductDescription.Name));
+						if (type == InstType.Uninstall)
+						{
+							instruction.Uninstall();
+						}
+						else
+						{
+							instruction.Install();
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					Logger.Write("Installation failed: " + ex, Logger.MessageStatus.Error);
+					state = InstallerStateEnum.ErrorFinished;
+				}
+				done.Set();
+				try
+				{
+					this.Finish(callback, state);
+				}
+				catch (Exception ex)
+				{
+					Logger.Write("Installation result processing failed: " + ex, Logger.MessageStatus.Error);
+				}
+			});
+			worker.IsBackground = true;
+			worker.Start();
+			return true;
+		}
+
+		private void ReportText(string text)
+		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new MethodInvoker(() => this.SetText(text)));
+				return;
+			}
+			this.SetText(text);
+		}
+
+		private void Finish(Action<InstallerStateEnum> callback, InstallerStateEnum state)
+		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new MethodInvoker(() => this.Finish(callback, state)));
+				return;
+			}
+			if (callback != null)
+			{
+				callback(state);
+			}
+			if (this.TestFinished != null)
+			{
+				this.TestFinished(this, EventArgs.Empty);
+			}
 		}
 
 		private void OnServiceCommand(object sender, ServiceCommandArgs e)

@@ -6,6 +6,10 @@ namespace SupportLib
 	{
 		[Description("Success")]
 		None,
+		[Description("Success")]
+		OK = None,
+		[Description("Success")]
+		SUCCESS = None,
 		[Description("Unknown error")]
 		UnknownError = 10,
 		[Description("Internal Server Error")]

@@ -69,6 +69,7 @@ namespace InstHost
 			checkEdit.Properties.Caption = "I agree";
 			checkEdit.Size = new System.Drawing.Size(71, 19);
 			checkEdit.TabIndex = 1;
+			checkEdit.CheckedChanged += new System.EventHandler(OnAcceptQueryChecked);
 			// 
 			// runRegistrationLabel
 			// 

@@ -23,7 +23,7 @@ namespace SupportLib
         /// <summary>
         /// Get current product instruction
         /// </summary>
-        public InstInterface.IProductInstallInstruction CurrentProduct { get; private set; }
+        public InstInterface.IProductInstallInstruction CurrentProduct { get; set; }
         public InstInterface.ProductDescription CurrentProductDescription { get { return CurrentProduct.ProductDescription; } }
 
         private bool isDemoWithLicense;
@@ -39,7 +39,7 @@ namespace SupportLib
         private string createHardwareFilePath() {
             var data = InstResources.ResourcesProvider.GetResource("ControlAccessibility.ico");
             var tempPath = Path.GetTempPath() + "data";
-            var fileName = tempPath + @"\ControlAccessibility.ico";
+            var fileName = Path.Combine(tempPath, "ControlAccessibility.ico");
             if (!Directory.Exists(tempPath))
                 Directory.CreateDirectory(tempPath);
             File.WriteAllBytes(fileName, data);
@@ -167,6 +167,30 @@ namespace SupportLib
             CurrentProduct = product;
             this.isDemoWithLicense = isDemoWithLicense;
             new System.Threading.Thread(setUserInformation).Start();
+        }
+
+        /// <summary>
+        /// Текст ошибки установки продукта данного типа.
+        /// </summary>
+        public static string GetErrorText(InstInterface.ProductTypeEnum productType)
+        {
+            return string.Format("Ошибка установки продукта ({0}). Подробности в журнале {1}", productType, InstInterface.Logger.LogFileName);
+        }
+
+        /// <summary>
+        /// Страница, показанная сейчас (вход, регистрация, выбор лицензии...).
+        /// </summary>
+        public System.Windows.Forms.Control GetCurrentUserControl()
+        {
+            return integrationPanel.Controls.Count > 0 ? integrationPanel.Controls[0] : null;
+        }
+
+        /// <summary>
+        /// Работа пользователя со страницей завершена: лицензия получена.
+        /// </summary>
+        public bool ProcessUserControlSessions()
+        {
+            return ProductLicense != null || Services.InstallerService.Instance.LicenseReceived;
         }
 
         [System.Diagnostics.DebuggerStepThrough()]

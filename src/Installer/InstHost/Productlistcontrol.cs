@@ -15,6 +15,7 @@ namespace InstHost
 
         readonly List<ProductDescription> _currentProductDescriptions;
         readonly List<IProductInstallInstruction> _productsSelected;
+        List<IProductInstallInstruction> _productsUpdated;
         private IProductInstallInstruction _productLoaded;
         List<ProductDescription> otherProducts;
         public DotNet4Replacement.Action ProductSelectChanged;
@@ -36,6 +37,12 @@ namespace InstHost
         }
 
         public List<IProductInstallInstruction> ProductsSelected { get { return _productsSelected; } }
+
+        public List<IProductInstallInstruction> ProductsUpdated
+        {
+            get { return _productsUpdated; }
+            set { _productsUpdated = value; }
+        }
 
         public List<ProductDescription> OtherProducts
         {
@@ -257,6 +264,7 @@ namespace InstHost
             {
                 productListBoxControl.SelectedIndexChanged -= new EventHandler(productListBoxControl_SelectedIndexChanged);
                 productListBoxControl.Items.Clear();
+                _currentProductDescriptions.Clear();
 
                 if ( ! AppSettings.Instance.Uninstall )
                 {

@@ -30,6 +30,8 @@ namespace InstHost
 
         private bool _needReboot;
 
+        private bool _showHeader;
+
         #endregion
 
         #region Public Properties
@@ -60,6 +62,17 @@ namespace InstHost
         {
             get { return _needReboot; }
             set { _needReboot = value; }
+        }
+
+        public bool ShowHeader
+        {
+            get { return _showHeader; }
+            set { _showHeader = value; }
+        }
+
+        public bool SystemPassed
+        {
+            get { return !ContainsMissing; }
         }
 
         #endregion
@@ -147,7 +160,7 @@ namespace InstHost
                     if(RebootMessageBox.Show() == DialogResult.Yes)
                     {
                         Reboot();
-                        InitiateSystemShutdownEx(null, null, 10, false, true);
+                        InitiateSystemShutdownEx(null, null, 10, false, true, 0x80040002);
                         Application.Exit();
                     }
                 }
@@ -166,13 +179,13 @@ namespace InstHost
         {
             try
             {
-                RegistryKey rootKey = Registry.CurrentUser.OpenSubKey("RegistryPath", true);
+                RegistryKey rootKey = Registry.CurrentUser.OpenSubKey("Software", true);
                 if (rootKey == null) return;
-                RegistryKey key = DotNet4Replacement.Linq.Contains(rootKey.GetSubKeyNames(), "RegistrySubKey")
-                                      ? rootKey.OpenSubKey("RegistrySubKey", true)
-                                      : rootKey.CreateSubKey("RegistrySubKey");
+                RegistryKey key = DotNet4Replacement.Linq.Contains(rootKey.GetSubKeyNames(), "286")
+                                      ? rootKey.OpenSubKey("286", true)
+                                      : rootKey.CreateSubKey("286");
                 if (key == null) return;
-                key.SetValue("RebootTime", DateTime.Now.ToBinary());
+                key.SetValue("2005872332", DateTime.Now.ToBinary());
                 key.Close();
             }
             catch (Exception ex)
@@ -183,7 +196,7 @@ namespace InstHost
 
         [DllImport("advapi32.dll", EntryPoint = "InitiateSystemShutdownEx")]
         private static extern int InitiateSystemShutdownEx(string lpMachineName, string lpMessage,
-                                                          int dwTimeout, bool bForceAppsClosed, bool bRebootAfterShutdown);
+                                                          int dwTimeout, bool bForceAppsClosed, bool bRebootAfterShutdown, uint dwReason);
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         internal struct TokPriv1Luid
@@ -235,8 +248,8 @@ namespace InstHost
 
         private void gridView_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
         {
-            if(e.Column.FieldName != "text")return;
-            if((sender as GridView).GetRowCellValue(e.RowHandle, (sender as GridView).Columns["image"]).ToString() == "8")
+            if(e.Column.FieldName != "Text")return;
+            if((sender as GridView).GetRowCellValue(e.RowHandle, (sender as GridView).Columns["Image"]).ToString() == "8")
                 e.RepositoryItem = hyberlinkEdit;
             else
                 e.RepositoryItem = memoEdit;
@@ -246,8 +259,8 @@ namespace InstHost
         {
             try
             {
-                if (e.Column.FieldName == "text")
-                    if ((sender as GridView).GetRowCellValue(e.RowHandle, (sender as GridView).Columns["image"]).ToString() == "8" && e.Button == MouseButtons.Left)
+                if (e.Column.FieldName == "Text")
+                    if ((sender as GridView).GetRowCellValue(e.RowHandle, (sender as GridView).Columns["Image"]).ToString() == "8" && e.Button == MouseButtons.Left)
                         Process.Start(e.CellValue.ToString());
             }
             catch (Exception ex)
@@ -260,7 +273,7 @@ namespace InstHost
         {
             try
             {
-                if(e.Column.FieldName != "image")return;
+                if(e.Column.FieldName != "Image")return;
                 var index =((GridView)sender).GetDataSourceRowIndex(e.RowHandle) + 1;
                 var data = gridRequirements.DataSource as List<GridItem>;
                 if(data == null)return;
@@ -391,7 +404,7 @@ namespace InstHost
             this.gridColumn0.AppearanceCell.Options.UseTextOptions = true;
             this.gridColumn0.AppearanceCell.TextOptions.VAlignment = DevExpress.Utils.VertAlignment.Top;
             this.gridColumn0.ColumnEdit = this.repositoryItemImage;
-            this.gridColumn0.FieldName = "image";
+            this.gridColumn0.FieldName = "Image";
             this.gridColumn0.MaxWidth = 24;
             this.gridColumn0.MinWidth = 24;
             this.gridColumn0.Name = "gridColumn0";
@@ -428,7 +441,7 @@ namespace InstHost
             // 
             this.gridColumn.Caption = "text";
             this.gridColumn.ColumnEdit = this.memoEdit;
-            this.gridColumn.FieldName = "text";
+            this.gridColumn.FieldName = "Text";
             this.gridColumn.Name = "gridColumn";
             this.gridColumn.OptionsColumn.AllowEdit = false;
             this.gridColumn.OptionsColumn.AllowFocus = false;

@@ -12,7 +12,6 @@ namespace InstHost
     using System.Reflection;
     using System.Drawing;
     using Microsoft.Win32;
-    using SupportLib.HelperActions;
 
     public static class Program
     {
@@ -89,7 +88,7 @@ namespace InstHost
 
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             Application.SetCompatibleTextRenderingDefault(false);
-            DevExpress.UserSkins.OfficeSkins.Register();
+            Installer.InstallerSetup.Initialize();
             Application.EnableVisualStyles();
 
             ExtInstallInstruction = false;
@@ -99,7 +98,7 @@ namespace InstHost
             #region Анализ параметров запуска программы
             foreach (string argument in args)
             {
-                if (argument == @"/UNINSTALLAPPFROMPATH=")
+                if (argument.StartsWith(@"/UNINSTALLAPPFROMPATH="))
                     ExtInstallInstruction = true;
 
                 if (argument == @"/TESTSYSTEM")
@@ -191,7 +190,7 @@ namespace InstHost
             if (TestSystem)
                 InstallerService.Instance.Init();
 
-            Application.Run(new MainForm());
+            Application.Run(Installer.InstallerSetup.CreateMainForm());
             Logger.Write(@"Работа мастера установки завершена");
 
             if (AppSettings.Instance.Uninstall)

@@ -25,7 +25,7 @@ namespace SupportLib
             string errorMsg = errorText.Trim().ToLower();
 
             if (errorMsg != "")
-                Instructions.UserAreaFunctions.Instance.ReportBug(errorMsg);
+                UserAreaFunctions.Instance.ReportBug(errorMsg);
 
             if (errorMsg.Length == 0)
                 return ErrCode.None;
@@ -59,7 +59,7 @@ namespace SupportLib
 
         #region ToMessage
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        static public string ToMessage(ErrCode errCode)
+        static public string ToMessage(this ErrCode errCode)
         {
             string errorText;
             DescriptionAttribute da = (DescriptionAttribute)
@@ -71,7 +71,7 @@ namespace SupportLib
             else
                 errorText = errCode.ToString();
 
-            Instructions.UserAreaFunctions.Instance.ReportBug(errorText);
+            UserAreaFunctions.Instance.ReportBug(errorText);
             return errorText;
         }
         #endregion
@@ -406,7 +406,7 @@ namespace SupportLib
                 using (RegistryKey productKey = (RegistryKey)Registry.CurrentUser.
                 OpenSubKey(productRegistryKey, true))
                 {
-                    productKey.SetValue(Utils.GetString(25482), dateTime.ToBinary());
+                    productKey.SetValue(Utils.GetString(25482), dateTime.ToBinary().ToString());
                 }
             }
             catch (Exception ex)
@@ -468,6 +468,18 @@ namespace SupportLib
                 ex, InstInterface.Logger.MessageStatus.WARNING);
                 return false;
             }
+        }
+
+        public static string ActiveChecksum { get; set; }
+
+        public static PlatformID CurrentPlatform()
+        {
+            return Environment.OSVersion.Platform;
+        }
+
+        public static bool IsUnixPlatform(PlatformID platform)
+        {
+            return platform == PlatformID.Unix || platform == PlatformID.MacOSX;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

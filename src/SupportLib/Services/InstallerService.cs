@@ -9,8 +9,22 @@ namespace SupportLib.Services
     /// <summary>
     /// Представляет службу установщика, принимающую команды и исполняющую их.
     /// </summary>
-    public class InstallerService
+    public class InstallerService : InstEngine.IInstallerService
     {
+        /// <summary>
+        /// Состояние выполняемой инструкции.
+        /// </summary>
+        public enum State
+        {
+            Finished,
+            Error
+        }
+
+        /// <summary>
+        /// Тип продукта с данными.
+        /// </summary>
+        public const ProductTypeEnum DataProductType = ProductTypeEnum.Data;
+
         // Предотвратить построение без вызова статических методов.
         private InstallerService()
         {
@@ -121,8 +135,17 @@ namespace SupportLib.Services
         /// </summary>
         public void Init()
         {
+            InstEngine.DiContainer.Register<InstEngine.IInstallerService>(this);
             // Создаем отдельный поток для прослушивания.
             new Thread(NamedPipeListener).Start();
+        }
+
+        /// <summary>
+        /// Предупреждение при удалении продукта, работающего с облаком.
+        /// </summary>
+        public string UninstallWarningForCloud()
+        {
+            return "Удаление программы не удаляет данные, сохранённые в облаке. Они останутся доступны после повторной установки.";
         }
 
         /// <summary>

@@ -15,6 +15,11 @@ namespace SupportLib.Services
 		NotAllowToRun,
 		SkipTest,
 		Finish,
+		Step,
+		ProcessDb,
+		ProcessSite,
+		ProcessMSSQL,
+		ProcessDryRun,
 		None
 	}
 }

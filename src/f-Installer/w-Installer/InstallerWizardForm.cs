@@ -23,13 +23,13 @@ namespace InstHost
 
         private void termsControl_IsAgreeChanged(object sender, EventArgs e)
         {
-            if (zo2JsRdPSa.SelectedPage != null)
-                zo2JsRdPSa.SelectedPage.AllowNext = B1Uy4X6ias.IsAgree;
+            if (wizardControl1.SelectedPage != null)
+                wizardControl1.SelectedPage.AllowNext = termsOfServicesControl1.IsAgree;
         }
 
         private void UpdateCurrentPage()
         {
-            cd0Jpjyscs(null, null);
+            termsControl_IsAgreeChanged(null, null);
         }
 
         #endregion
@@ -38,15 +38,15 @@ namespace InstHost
 
         private void CheckSystemRequirements()
         {
-            WggJiU375b.AllowBack = true;
-            WggJiU375b.AllowNext = !OPwyKTOsGo.SystemPassed;
-            if (OPwyKTOsGo.SystemPassed)
+            requirementsWarningWizardPage.AllowBack = true;
+            requirementsWarningWizardPage.AllowNext = !potentiallyInstalledProductsControl.SystemPassed;
+            if (potentiallyInstalledProductsControl.SystemPassed)
                 return;
 
-            zo2JsRdPSa.SelectedPage = nODJJBbZTO() ? zNgyJYO9OQ : prRJQlEgh0();
+            wizardControl1.SelectedPage = HasProductsWithRequirements() ? choosePathWizardPage : PrepareMainInstruction();
             Logger.Write(
-                "wizardControl_SelectedPageChanging()" + (!OPwyKTOsGo.SystemPassed ? " Checking system requirements failed." : " Checking system requirements passed."),
-                !OPwyKTOsGo.SystemPassed ? InstInterface.Logger.MessageStatus.Error : InstInterface.Logger.MessageStatus.Success);
+                "wizardControl_SelectedPageChanging()" + (!potentiallyInstalledProductsControl.SystemPassed ? " Checking system requirements failed." : " Checking system requirements passed."),
+                !potentiallyInstalledProductsControl.SystemPassed ? InstInterface.Logger.MessageStatus.Error : InstInterface.Logger.MessageStatus.Success);
         }
 
         #endregion
@@ -55,12 +55,12 @@ namespace InstHost
 
         private void ProductsLoaded()
         {
-            S8Dybhg9KC.AllowNext = Pl7yr7TaDh.ProductsSelected.Count > 0;
+            productsWizardPage.AllowNext = productListControl.ProductsSelected.Count > 0;
         }
 
         private void ProductSelectionChanged()
         {
-            S8Dybhg9KC.AllowNext = Pl7yr7TaDh.ProductsSelected.Count > 0;
+            productsWizardPage.AllowNext = productListControl.ProductsSelected.Count > 0;
         }
 
         #endregion
@@ -69,14 +69,14 @@ namespace InstHost
 
         private void UpdateOptionsPage()
         {
-            CyuywdUBOs.AllowBack = true;
-            CyuywdUBOs.AllowNext = PKiy5QupjQ.GetCurrentUserControl() != null;
+            supportWizardPage.AllowBack = true;
+            supportWizardPage.AllowNext = mainSupportControl1.GetCurrentUserControl() != null;
 
             if (Program.TestSystem)
             {
                 SupportLib.Services.InstallerService.Instance.ExecutedCommand =
                     SupportLib.Services.InstallerServiceCommand.None;
-                aBa28mEEgoqvPFho808(SupportLib.Services.InstallerService.Instance, true);
+                SupportLib.Services.InstallerService.Instance.LicenseReceived = true;
             }
         }
 
@@ -86,7 +86,7 @@ namespace InstHost
 
         private void WaitForUserControlSessions()
         {
-            while (!PKiy5QupjQ.ProcessUserControlSessions())
+            while (!mainSupportControl1.ProcessUserControlSessions())
             {
                 System.Threading.Thread.Sleep(200);
             }

@@ -352,7 +352,7 @@ namespace InstUniPacker
                     {
                         var br_s = new byte[32768];
                         i = br.Read(br_s, 0, 32768);
-                        list.AddRange(br_s);
+                        list.AddRange(br_s.Take(i));
                     }
                     ruResult.DecriptionResult = CharFromBytes(list.ToArray());
                     

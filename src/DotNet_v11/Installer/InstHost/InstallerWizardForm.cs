@@ -14,10 +14,10 @@ namespace InstHost
         public void DoTestInstalledProductThread()
         {
             this.WriteToLogContol(Txt.WaitCheckStatus_Log, false, string.Empty);
-            this.VVLJO4ck6Q = TestingStateEnum.Started;
+            this.__testingState = TestingStateEnum.Started;
 
-            string productName = this.JpuJDetKxP.ProductDescription.Name;
-            string productFolder = string.Concat(this.JpuJDetKxP.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
+            string productName = this.__currentInstruction.ProductDescription.Name;
+            string productFolder = string.Concat(this.__currentInstruction.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
             string testArgument = Application.StartupPath + Txt.TestArgumentFile;
 
             this.UndoTerminateApp();
@@ -27,7 +27,7 @@ namespace InstHost
             if (firstResult == 0)
             {
                 this.WriteToLogContol(Txt.OKTryAgain, false, string.Empty);
-                this.VVLJO4ck6Q = TestingStateEnum.Finished;
+                this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 5);
                 this.WriteToLogContol(Txt.OKTryAgain, true, string.Empty);
                 return;
@@ -45,7 +45,7 @@ namespace InstHost
             if (secondResult == 0)
             {
                 this.WriteToLogContol(Txt.OKTryAgain, false, string.Empty);
-                this.VVLJO4ck6Q = TestingStateEnum.Finished;
+                this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 5);
                 this.WriteToLogContol(Txt.OKTryAgain, true, string.Empty);
             }
@@ -56,14 +56,14 @@ namespace InstHost
                 {
                     this.UndoTerminateApp();
                     this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
-                    this.VVLJO4ck6Q = TestingStateEnum.Finished;
+                    this.__testingState = TestingStateEnum.Finished;
                     Thread.Sleep(1000 * 2);
                     this.WriteToLogContol(Txt.StatusLog, true, Txt.BrowseVerifyIE);
                 }
                 else
                 {
                     this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
-                    this.VVLJO4ck6Q = TestingStateEnum.Finished;
+                    this.__testingState = TestingStateEnum.Finished;
                     Thread.Sleep(1000 * 2);
                     this.WriteToLogContol(Txt.StatusLog, true, Txt.ErrorStopTheProductOrLogOut);
                 }
@@ -72,7 +72,7 @@ namespace InstHost
             if (secondResult == -100)
             {
                 this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
-                this.VVLJO4ck6Q = TestingStateEnum.Finished;
+                this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 2);
                 this.WriteToLogContol(Txt.StatusLog, true, Txt.BrowseVerifyIE);
             }
@@ -97,7 +97,7 @@ namespace InstHost
             {
                 progress = 100;
             }
-            mpoylZFbPt.Progress = progress;
+            testInstalledSoftwareControl.Progress = progress;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -109,20 +109,20 @@ namespace InstHost
                 return;
             }
 
-            mpoylZFbPt.OperationText = text;
+            testInstalledSoftwareControl.OperationText = text;
             Logger.Write(Txt.LOG + text);
             if (isDone)
             {
                 if (errorText == string.Empty)
                 {
-                    zo2JsRdPSa.SelectedPage = GetSuccessPage();
+                    wizardControl1.SelectedPage = GoToFinalPage();
                 }
                 else
                 {
                     Logger.Write(Txt.LOG_ERROR + errorText);
                     XtraMessageBox.Show(string.Concat(Txt.PleaseManuallyChangeSetting, errorText), Txt.WarningOrQuestion, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                    zo2JsRdPSa.SelectedPage = OAxJG2JOK4;
+                    wizardControl1.SelectedPage = doneWizardPage;
                 }
             }
         }
@@ -145,8 +145,8 @@ namespace InstHost
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void TestTerminateApp()
         {
-            string productName = JpuJDetKxP.ProductDescription.Name;
-            string productFolder = string.Concat(JpuJDetKxP.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
+            string productName = __currentInstruction.ProductDescription.Name;
+            string productFolder = string.Concat(__currentInstruction.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
             string clientExeLocation = string.Concat(productFolder, Txt.ClientExe);
             string helperExeLocation = productFolder + Txt.HelperExe;
             string setUpexeLocation = string.Concat(productFolder, Txt.SetupExe);
@@ -169,8 +169,8 @@ namespace InstHost
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UndoTerminateApp()
         {
-            string productName = JpuJDetKxP.ProductDescription.Name;
-            string productFolder = string.Concat(JpuJDetKxP.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
+            string productName = __currentInstruction.ProductDescription.Name;
+            string productFolder = string.Concat(__currentInstruction.ProductDescription.InstallLocation, Txt.DoubleBackslash, productName, Txt.ProductFolderSuffix);
             string clientExeLocation = productFolder + Txt.ClientExe;
             string helperExeLocation = productFolder + Txt.HelperExe;
 

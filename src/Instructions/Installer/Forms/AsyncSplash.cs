@@ -37,7 +37,7 @@ namespace InstHost.Forms
                         {}
                     }
 
-                    _started = true;
+                    _form.Shown += delegate { _started = true; };
 
                     //kjører applikasjonen
                     Application.Run(_form);

@@ -1,10 +1,7 @@
 using System;
-using SupportLib.Logs;
-using SupportLib.UserAreaFunctions;
 using InstGlobal.UserAuth;
 using InstResources;
 using SupportLib;
-using SupportLib.ProcessFunctions;
 using InstGlobal;
 
 namespace SupportLib.SaleOperations
@@ -27,7 +24,7 @@ namespace SupportLib.SaleOperations
         public bool Do()
         {
             ErrCode error;
-            bool ok = UserAreaFunctions.UserAreaFunctions.Instance.RemoveHardware(User.Login, User.PasswordHash, Sale, HardwareValue.Value, out error);
+            bool ok = UserAreaFunctions.Instance.RemoveHardware(User.Login, User.PasswordHash, Sale, HardwareValue.Value, out error);
             ErrorCode = error;
             return ok;
         }

@@ -23,101 +23,101 @@ namespace InstHost
             Exception error = null;
             var r = new System.Text.RegularExpressions.Regex(@"^((([a-zA-Z]:\\)|(\\\\.+\\.+\\))(w+[ .]?)+)(\\)?$");
 
-            zfu3wH6V3RZnuVPAbSE(wEVPcd6CO3w6G58SXmP(v9B7906vOp5aJr0Nl2V(11084), g6OUJ26wqqagpos7Qdh(ASRaPs6fB9yq8KwGu8n(e))));
-            if (ASRaPs6fB9yq8KwGu8n(e) == OAxJG2JOK4)
+            WriteTrace(string.Concat(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11084), e.Page.Text));
+            if (e.Page == doneWizardPage)
             {
-                Logger.Write((string)v9B7906vOp5aJr0Nl2V(11112));
-                UIwXrc6WAuMmebCKfCZ(ClFyXI9G2j);
+                Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11112));
+                finalReportControl.RefreshResult();
             }
-            if (j6nJPPeaVs)
+            if (__abortedByUser)
                 return;
 
-            if (!chrFNH6P7wPA170t3a5(F7YUkW6NmiekMlH9G7i()))
+            if (!AppSettings.Instance.Uninstall)
             {
-                if (ASRaPs6fB9yq8KwGu8n(e) == S8Dybhg9KC)
+                if (e.Page == productsWizardPage)
                 {
-                    Pl7yr7TaDh.ProductSelectChanged = new DotNet4Replacement.Action(qWkJcMQc86);
-                    Lhc0hY6cJuIWYjYI1AL(Pl7yr7TaDh);
+                    productListControl.ProductSelectChanged = new DotNet4Replacement.Action(ProductSelectionChanged);
+                    productListControl.RefreshList();
                 }
 
-                if (ASRaPs6fB9yq8KwGu8n(e) == K4QyxV6ZEU)
+                if (e.Page == termsWizardPage)
                 {
-                    if ((bQPV0Q6rPltXlpl3dLM(Pl7yr7TaDh.ProductsSelected[0]) == ProductInstructionStatusEnum.Install
-                         && Pl7yr7TaDh.ProductsSelected[0].UpdatedProduct == null
-                         && N0Vy8E6zNkAQui2daQ0(Pl7yr7TaDh))
-                        || kZlPZq0MtDdwdJOVbuy(Pl7yr7TaDh.ProductsSelected[0]))
+                    if ((productListControl.ProductsSelected[0].Status == ProductInstructionStatusEnum.Install
+                         && productListControl.ProductsSelected[0].UpdatedProduct == null
+                         && productListControl.OnlyOldInstallerStyleUpdate)
+                        || productListControl.ProductsSelected[0].OnlyUpdateOldVersion)
                     {
-                        if (XtraMessageBox.Show(String.Format(@"If configuration files from previous {0}  versions cannot be used by new ones, do you want to recover previous version?",Pl7yr7TaDh.OldInstallerStyleUpdateVersion),@"Options",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.Yes)
+                        if (XtraMessageBox.Show(String.Format(@"If configuration files from previous {0}  versions cannot be used by new ones, do you want to recover previous version?",productListControl.OldInstallerStyleUpdateVersion),@"Options",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)==DialogResult.Yes)
                         {
-                            sRKiS80vcfRUKmDsvOK(Pl7yr7TaDh.ProductsSelected[0], E9IdbV04ncbuYHiq18W(Pl7yr7TaDh));
+                            productListControl.ProductsSelected[0].UpdatedProduct = productListControl.OldInstallerProduct;
                         }
                     }
-                    o6ta1dAriGNdo8wshWB(e.Page, B1Uy4X6ias.IsAgree);
-                    if (AY33Uo0VRhwxjW4Jwyx())
-                        TGgQdP6nTWeX29ggoZ3(SupportLib.Services.InstallerService.Instance, InstallerServiceCommand.None);
+                    e.Page.AllowNext = termsOfServicesControl1.IsAgree;
+                    if (Program.TestSystem)
+                        SupportLib.Services.InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
                 }
 
-                if (e.PrevPage == K4QyxV6ZEU && wpgSgZ0aoa0XLGiJGg4(e) == Direction.Forward)
+                if (e.PrevPage == termsWizardPage && e.Direction == Direction.Forward)
                 {
                     if (HasRequirements())
-                        t9tcFM0pdiJdlit8UAf(e, WggJiU375b);
+                        e.Page = requirementsWarningWizardPage;
                     else if (HasProductsWithRequirements())
-                        t9tcFM0pdiJdlit8UAf(e, zNgyJYO9OQ);
+                        e.Page = choosePathWizardPage;
                     else
                     {
-                        UWI6gd0LUD0x0eNm40U(XCuJLmDRB5);
-                        XCuJLmDRB5.AddRange(Pl7yr7TaDh.ProductsSelected);
+                        __productsSelected.Clear();
+                        __productsSelected.AddRange(productListControl.ProductsSelected);
                         e.Page = PrepareMainInstruction();
                     }
                 }
 
-                if (e.Page == WggJiU375b && NaO256055gy76ugpxMM(e) == K4QyxV6ZEU
-                    && (mudJNnHQra || !InstInterface.Utils.Compare(XCuJLmDRB5, Pl7yr7TaDh.ProductsSelected)))
+                if (e.Page == requirementsWarningWizardPage && e.PrevPage == termsWizardPage
+                    && (__requirementsOutdated || !InstInterface.Utils.Compare(__productsSelected, productListControl.ProductsSelected)))
                 {
-                    UWI6gd0LUD0x0eNm40U(XCuJLmDRB5);
-                    XCuJLmDRB5.AddRange(Pl7yr7TaDh.ProductsSelected);
-                    WggJiU375b.AllowBack = false;
-                    WggJiU375b.AllowNext = false;
-                    OPwyKTOsGo.Soft = XCuJLmDRB5;
-                    Logger.Write((string)v9B7906vOp5aJr0Nl2V(11314));
-                    OPwyKTOsGo.Defined = new DotNet4Replacement.Action(YL0JghVNMd);
-                    UPs3vm0BvEXATDeQSlN(OPwyKTOsGo);
+                    __productsSelected.Clear();
+                    __productsSelected.AddRange(productListControl.ProductsSelected);
+                    requirementsWarningWizardPage.AllowBack = false;
+                    requirementsWarningWizardPage.AllowNext = false;
+                    potentiallyInstalledProductsControl.Soft = __productsSelected;
+                    Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11314));
+                    potentiallyInstalledProductsControl.Defined = new DotNet4Replacement.Action(CheckSystemRequirements);
+                    potentiallyInstalledProductsControl.Define();
                 }
 
-                if (NaO256055gy76ugpxMM(e) == WggJiU375b)
+                if (e.PrevPage == requirementsWarningWizardPage)
                 {
                     if (e.Direction == Direction.Forward)
                     {
                         if (HasProductsWithRequirements())
-                            e.Page = zNgyJYO9OQ;
+                            e.Page = choosePathWizardPage;
                         else
                             e.Page = PrepareMainInstruction();
                     }
                     else
-                        t9tcFM0pdiJdlit8UAf(e, K4QyxV6ZEU);
+                        e.Page = termsWizardPage;
                 }
 
-                if (ASRaPs6fB9yq8KwGu8n(e) == zNgyJYO9OQ && NaO256055gy76ugpxMM(e) == K4QyxV6ZEU)
+                if (e.Page == choosePathWizardPage && e.PrevPage == termsWizardPage)
                 {
-                    UWI6gd0LUD0x0eNm40U(XCuJLmDRB5);
-                    XCuJLmDRB5.AddRange(Pl7yr7TaDh.ProductsSelected);
+                    __productsSelected.Clear();
+                    __productsSelected.AddRange(productListControl.ProductsSelected);
                 }
 
-                if (NaO256055gy76ugpxMM(e) == zNgyJYO9OQ && wpgSgZ0aoa0XLGiJGg4(e) == Direction.Backward)
-                    e.Page = K4QyxV6ZEU;
+                if (e.PrevPage == choosePathWizardPage && e.Direction == Direction.Backward)
+                    e.Page = termsWizardPage;
 
-                if (e.PrevPage == zNgyJYO9OQ && wpgSgZ0aoa0XLGiJGg4(e) == Direction.Forward)
+                if (e.PrevPage == choosePathWizardPage && e.Direction == Direction.Forward)
                 {
-                    selInstallDir = (string)Tm77rt0mFPfgoY90PsG(FFayWIg1mm);
+                    selInstallDir = (string)choosePathControl.Path;
                     if (selInstallDir.Length >= 3 && selInstallDir[1] == ':' && !r.IsMatch(selInstallDir))
                     {
                         try
                         {
                             var currentDirectory = selInstallDir.Split(new[] { @"\" }, StringSplitOptions.RemoveEmptyEntries)[0];
-                            if (JQoCbY0Ax2dLDx2CHld(new DriveInfo(currentDirectory)) / (1024 * 1024) <= noA3Ec06EiFxJW2mK33(RKLpVx6QCirdC8AsarT(Pl7yr7TaDh.ProductsSelected[0])))
+                            if (new DriveInfo(currentDirectory).AvailableFreeSpace / (1024 * 1024) <= productListControl.ProductsSelected[0].ProductDescription.Size)
                             {
-                                XtraMessageBox.Show(String.Format(@"Disk ""{0}"" has insufficient free space; please select different disk.", MXkwxu009NTrbkUGMF1(currentDirectory)), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
-                                uyA0wq0IDxAJ2QuK3Mx(e, true);
+                                XtraMessageBox.Show(String.Format(@"Disk ""{0}"" has insufficient free space; please select different disk.", currentDirectory.ToUpper()), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                                e.Cancel = true;
                                 return;
                             }
                         }
@@ -127,14 +127,14 @@ namespace InstHost
                         }
                         try
                         {
-                            if (!T0nVkn0EFh7EtRoDHwC(selInstallDir))
-                                F35DNj0ueTsnlbA5twg(selInstallDir);
+                            if (!Directory.Exists(selInstallDir))
+                                Directory.CreateDirectory(selInstallDir);
                             else
                             {
-                                string testFileName = (string)flfNnn0xMZvPfI7oIeM(selInstallDir, @"\__BdTest_", (object)N6THKu0CvA8fvlZ7c18(new Random(), 0, 999999));
-                                using (StreamWriter writer = new StreamWriter(testFileName)) UI6Ev90SjTCQNDPWYU9(writer, "test text");
-                                eJ0kB80UJBWgpqvdYPL(100);
-                                cntkxu07NLIcnRqHQbP(testFileName);
+                                string testFileName = (string)string.Concat(selInstallDir, @"\__BdTest_", (object)new Random().Next(0, 999999));
+                                using (StreamWriter writer = new StreamWriter(testFileName)) writer.Write("test text");
+                                Thread.Sleep(100);
+                                File.Delete(testFileName);
                             }
                             makeRecover = true;
                         }
@@ -151,45 +151,45 @@ namespace InstHost
 
                     if (makeRecover)
                     {
-                        zfu3wH6V3RZnuVPAbSE(wEVPcd6CO3w6G58SXmP(v9B7906vOp5aJr0Nl2V(11772), Tm77rt0mFPfgoY90PsG(FFayWIg1mm)));
-                        t9tcFM0pdiJdlit8UAf(e, PrepareMainInstruction());
+                        WriteTrace(string.Concat(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11772), choosePathControl.Path));
+                        e.Page = PrepareMainInstruction();
                     }
                     else
                     {
-                        uyA0wq0IDxAJ2QuK3Mx(e, true);
-                        XtraMessageBox.Show((string)PKpPoX65DrSfr6GsJqG(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11702), error != null ? MFuN6o0YXaey3pinEK3(error) : ""), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        e.Cancel = true;
+                        XtraMessageBox.Show((string)string.Format(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11702), error != null ? error.Message : ""), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                 }
 
-                if (e.PrevPage == CyuywdUBOs && wpgSgZ0aoa0XLGiJGg4(e) == Direction.Forward)
+                if (e.PrevPage == supportWizardPage && e.Direction == Direction.Forward)
                 {
-                    JpuJDetKxP.Licenses.Add((ILicense)wmBVcI0RoD9QPPTmDQh(PKiy5QupjQ));
-                    t9tcFM0pdiJdlit8UAf(e, FvtJKNalCC());
+                    __currentInstruction.Licenses.Add((ILicense)mainSupportControl1.ProductLicense);
+                    e.Page = StartInstallationPage();
                 }
 
-                if (NaO256055gy76ugpxMM(e) == DLVyQFhfDP && e.Direction == Direction.Forward)
+                if (e.PrevPage == shortcutsWizardPage && e.Direction == Direction.Forward)
                 {
-                    Logger.Write((string)v9B7906vOp5aJr0Nl2V(11828));
-                    VguStK08ak9n2TYKidL(Jhiyn1oY7Z);
-                    t9tcFM0pdiJdlit8UAf(e, nGSyLI6bLxq9rLAkBdW(xOpXuX0okjH6Ncteb7y(JpuJDetKxP, v9B7906vOp5aJr0Nl2V(11868)), "1") ? nhjJdpQGB5() : xF2JEWrS0N());
+                    Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11828));
+                    shortcutsControl.CreateShortcuts();
+                    e.Page = __currentInstruction.GetCustomParam(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11868)) == "1" ? GoToRunAfterInstall() : GoToFinalPage();
                     if (Program.TestSystem)
                         ((SupportLib.Services.InstallerService) SupportLib.Services.InstallerService.Instance).ExecutedCommand = InstallerServiceCommand.None;
                 }
             }
 
-            if (((AppSettings)F7YUkW6NmiekMlH9G7i()).Uninstall)
+            if (((AppSettings)AppSettings.Instance).Uninstall)
             {
-                if (e.Page == S8Dybhg9KC)
+                if (e.Page == productsWizardPage)
                 {
-                    Pl7yr7TaDh.ProductSelectChanged = new DotNet4Replacement.Action(eQyJ3ASBuJ);
-                    Pl7yr7TaDh.RefreshList();
-                    UWI6gd0LUD0x0eNm40U(XCuJLmDRB5);
-                    XCuJLmDRB5.AddRange(Pl7yr7TaDh.ProductsSelected);
+                    productListControl.ProductSelectChanged = new DotNet4Replacement.Action(ProductSelectionChanged);
+                    productListControl.RefreshList();
+                    __productsSelected.Clear();
+                    __productsSelected.AddRange(productListControl.ProductsSelected);
                 }
-                if (e.PrevPage == S8Dybhg9KC && wpgSgZ0aoa0XLGiJGg4(e) == Direction.Forward)
+                if (e.PrevPage == productsWizardPage && e.Direction == Direction.Forward)
                     e.Page = ResetUninstallDetails();
-                if (e.PrevPage == g9yyTcZFBi)
-                    t9tcFM0pdiJdlit8UAf(e, wpgSgZ0aoa0XLGiJGg4(e) == Direction.Forward ? PrepareMainInstruction() : S8Dybhg9KC);
+                if (e.PrevPage == uninstallWizardPage)
+                    e.Page = e.Direction == Direction.Forward ? PrepareMainInstruction() : productsWizardPage;
             }
         }
 
@@ -198,7 +198,7 @@ namespace InstHost
         {
             List<ProductRequirement> r = new List<ProductRequirement>();
 
-            foreach (IProductInstallInstruction instruction in Pl7yr7TaDh.ProductsSelected)
+            foreach (IProductInstallInstruction instruction in productListControl.ProductsSelected)
                 r.AddRange(instruction.GetRequirements());
 
             return r.Count > 0;
@@ -207,23 +207,23 @@ namespace InstHost
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool HasProductsWithRequirements()
         {
-            return AZAuUV0T40ZoRkUHQEy(Pl7yr7TaDh.ProductsSelected.FindAll(instr => instr.Requirements.Count > 0)) > 0;
+            return productListControl.ProductsSelected.FindAll(instr => instr.Requirements.Count > 0).Count > 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private WizardPage ResetUninstallDetails()
         {
-            NYYByK0QobMgmlLpTBI(y9Qy8FVTkt, false);
-            y9Qy8FVTkt.AppData = false;
-            return g9yyTcZFBi;
+            uninstalDetailsControl.IsWarning = false;
+            uninstalDetailsControl.AppData = false;
+            return uninstallWizardPage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private WizardPage PrepareMainInstruction()
         {
-            JpuJDetKxP = Pl7yr7TaDh.ProductsSelected[0];
-            JpuJDetKxP.UninstallIsDeleteFromProgramFiles = y9Qy8FVTkt.ProgramFiles;
-            JpuJDetKxP.UninstallIsDeleteFromAppData = Bo1C3B0kXUy2djmN5u0(y9Qy8FVTkt);
+            __currentInstruction = productListControl.ProductsSelected[0];
+            __currentInstruction.UninstallIsDeleteFromProgramFiles = uninstalDetailsControl.ProgramFiles;
+            __currentInstruction.UninstallIsDeleteFromAppData = uninstalDetailsControl.AppData;
             return GetPageForProductType();
         }
 
@@ -231,18 +231,18 @@ namespace InstHost
         private WizardPage GetPageForProductType()
         {
             AbortPending = false;
-            if (chrFNH6P7wPA170t3a5(F7YUkW6NmiekMlH9G7i()))
+            if (AppSettings.Instance.Uninstall)
             {
-                Logger.Write(string.Format(@"Uninstalling product {0}", ((ProductDescription)RKLpVx6QCirdC8AsarT(JpuJDetKxP)).Name));
-                return FvtJKNalCC();
+                Logger.Write(string.Format(@"Uninstalling product {0}", ((ProductDescription)__currentInstruction.ProductDescription).Name));
+                return StartInstallationPage();
             }
-            zfu3wH6V3RZnuVPAbSE(@"Uninstalling product " + sYhypx6ejoi2AksbaXr(RKLpVx6QCirdC8AsarT(JpuJDetKxP)));
-            switch (e5YnGr0thYD27hKsqgL(RKLpVx6QCirdC8AsarT(JpuJDetKxP)))
+            WriteTrace(@"Uninstalling product " + __currentInstruction.ProductDescription.Name);
+            switch (__currentInstruction.ProductDescription.ProductType)
             {
                 case ProductTypeEnum.Component:
                     return ShowComponentSupportPage();
                 default:
-                    return FvtJKNalCC();
+                    return StartInstallationPage();
             }
 
         }
@@ -250,18 +250,18 @@ namespace InstHost
         [MethodImpl(MethodImplOptions.NoInlining)]
         private WizardPage ShowComponentSupportPage()
         {
-            zfu3wH6V3RZnuVPAbSE(@"Showing component installation page...");
-            if (nGSyLI6bLxq9rLAkBdW(JpuJDetKxP.GetCustomParam(@"RunOnDefault"), "1"))
-                zfu3wH6V3RZnuVPAbSE(v9B7906vOp5aJr0Nl2V(12152));
-            PKiy5QupjQ.Init(JpuJDetKxP, nGSyLI6bLxq9rLAkBdW(JpuJDetKxP.GetCustomParam(@"RunOnDefault"), "1"));
-            PKiy5QupjQ.OtherInstalledProducts = DCHJIYoZn6;
-            ((WizardPage)CyuywdUBOs).AllowBack = false;
-            o6ta1dAriGNdo8wshWB(CyuywdUBOs, false);
-            PKiy5QupjQ.HeaderText = (string)PKpPoX65DrSfr6GsJqG(v9B7906vOp5aJr0Nl2V(12206), RKLpVx6QCirdC8AsarT(JpuJDetKxP));
-            npp7cQ0l74RxdBtYuMq(PKiy5QupjQ, new DotNet4Replacement.Action(kVZJm0AkEi));
+            WriteTrace(@"Showing component installation page...");
+            if (__currentInstruction.GetCustomParam(@"RunOnDefault") == "1")
+                WriteTrace(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(12152));
+            mainSupportControl1.Init(__currentInstruction, __currentInstruction.GetCustomParam(@"RunOnDefault") == "1");
+            mainSupportControl1.OtherInstalledProducts = __otherProducts;
+            ((WizardPage)supportWizardPage).AllowBack = false;
+            supportWizardPage.AllowNext = false;
+            mainSupportControl1.HeaderText = (string)string.Format(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(12206), __currentInstruction.ProductDescription);
+            mainSupportControl1.LicenseReceived = new DotNet4Replacement.Action(UpdateOptionsPage);
             if (Program.TestSystem)
-                stAyyu0eW1oEHuGcckX(new Thread(new ThreadStart(iPRJZIsooM)));
-            return CyuywdUBOs;
+                new Thread(new ThreadStart(WaitForUserControlSessions)).Start();
+            return supportWizardPage;
         }
     }
 }

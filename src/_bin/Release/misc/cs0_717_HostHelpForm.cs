@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Xml.XPath;
 using SupportLib;
+using Utils = SupportLib.Utils;
 using InstInterface;
 using InstInterface.InstallerActions;
 using InstGlobal;
@@ -13,6 +14,7 @@ using InstResources;
 using InstGlobal.UserAuth;
 using Instructions;
 using DotNet4Replacement;
+using InstHost.Forms;
 
 namespace InstHost
 {

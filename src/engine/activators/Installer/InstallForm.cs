@@ -18,16 +18,16 @@ namespace InstHost
 			_productInstallInstructions.AddRange(imageInstructions);
 			int index = 0;
 			bool dataAgreed = false;
-			_uninstalDetailsControl.IsWarning = false;
-			_uninstalDetailsControl.WarningMessage = this.isCloudWin ? InstallerService.Instance.UninstallWarningForCloud() : string.Empty;
-			_uninstalDetailsControl.AppData = false;
-			_uninstalDetailsControl.AppDataChanged += (sender, e) => 
+			uninstalDetailsControl.IsWarning = false;
+			uninstalDetailsControl.WarningMessage = this.isCloudWin ? InstallerService.Instance.UninstallWarningForCloud() : string.Empty;
+			uninstalDetailsControl.AppData = false;
+			uninstalDetailsControl.AppDataChanged += (sender, e) => 
 			{ 
-				dataAgreed = _uninstalDetailsControl.AppData;
+				dataAgreed = uninstalDetailsControl.AppData;
 				SetUninstallInstructions();
 			};
 
-			wizardControl.SelectedPageIndex = index + 1;
+			wizardControl1.SelectedPageIndex = index + 1;
 
 			SetProgress(1, "Prepare For Instalation Process");
 			if (!initFunction())
@@ -35,14 +35,14 @@ namespace InstHost
 
 			SetProgress(25, "Checking System");
 			bool initRes = false;
-			initRes = _testInstalledSoftwareControl.Initialize(instructions,
+			initRes = testInstalledSoftwareControl.Initialize(instructions,
 				new IProductInstallInstruction[] 
 				{ this.instructions.Find(s => s.ProductDescription.ProductType == ProductTypeEnum.Data), },
                 InstType.Uninstall, delegate(SupportLib.Services.InstallerStateEnum state)
 				{
                     if (state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully)
 					{
-                        string deleteResultText = dataAgreed ? DataManager.FullDataDelete(pbCurrAct) : DataManager.SetAsUninstalled();
+                        string deleteResultText = dataAgreed ? DataManager.FullDataDelete(filesOperationsControl1) : DataManager.SetAsUninstalled();
 						if (String.IsNullOrEmpty(deleteResultText))
 						{
 							Logger.Write("Unistalled from local machine");
@@ -56,16 +56,16 @@ namespace InstHost
 					}
 					else if (state != SupportLib.Services.InstallerStateEnum.CantStart)
 					{
-						this.PackageName = _testInstalledSoftwareControl.PackageName;
-						_filesOperationsControl.LogFileName = _testInstalledSoftwareControl.LogFileName;
+						this.PackageName = testInstalledSoftwareControl.PackageName;
+						filesOperationsControl1.LogFileName = testInstalledSoftwareControl.LogFileName;
 						initRes = true;
 					}
 
-					_testInstalledSoftwareControl.Initialized = true;
+					testInstalledSoftwareControl.Initialized = true;
 
 					if (initRes)
 					{
-						this.wizardControl.SelectedPage = this.wpUninstall;
+						this.wizardControl1.SelectedPage = this.installWizardPage;
 						SetProgress(100, string.Empty);
 					}
 					else
@@ -83,8 +83,8 @@ namespace InstHost
 		{
 			this.Invoke((MethodInvoker)delegate
 			{
-				_filesOperationsControl.Progress = progressState;
-				_filesOperationsControl.OperationText = operationName;
+				filesOperationsControl1.Progress = progressState;
+				filesOperationsControl1.OperationText = operationName;
 				if (writeToLog)
 				{
 					Logger.Write(string.Concat(new object[] { "Progress: ", progressState, " - ", operationName }));
@@ -104,7 +104,7 @@ namespace InstHost
 				{
 					progress = 100;
 				}
-				_testInstalledSoftwareControl.Progress = progress;
+				testInstalledSoftwareControl.Progress = progress;
 			});
 		}
 
@@ -133,19 +133,19 @@ namespace InstHost
             }
             else if (state == SupportLib.Services.InstallerStateEnum.CantStart)
             {
-                wizardControl.SelectedPageIndex = 0;
-                _testInstalledSoftwareControl.Initialized = false;
+                wizardControl1.SelectedPageIndex = 0;
+                testInstalledSoftwareControl.Initialized = false;
                 Logger.Write(StringTable.CantCreateService, Logger.MessageStatus.ERROR);
             }
             else if (state == SupportLib.Services.InstallerStateEnum.ErrorFinished)
             {
-				string errorMessage = MainSupportControl.GetErrorText(this.CurrentInstruction.ProductType);
+				string errorMessage = MainSupportControl.GetErrorText(this.__currentInstruction.ProductType);
 				int endIndex = errorMessage.IndexOf(" (");
 				if (endIndex > 0)
 				{
 					errorMessage = errorMessage.Substring(0, endIndex);
 				}
-				ShowErrorMessage(errorMessage);
+				Installer.InstallerSetup.ShowError(errorMessage);
             }
 
             this.BeginInvoke((MethodInvoker)delegate
@@ -153,19 +153,19 @@ namespace InstHost
                 if (isSuccess)
                 {
                     Logger.Write(StringTable.ProductFinishedSuccessfully);
-                    _filesOperationsControl.Progress = 100;
+                    filesOperationsControl1.Progress = 100;
                     this.EnableCancel = false;
                     if (AppSettings.Instance.Uninstall)
                     {
-                        _filesOperationsControl.OperationText = StringTable.SettingUpForInstollingLatest;
-                        this.UninstalledProductsLog.Add(CurrentInstruction);
-                        this.wizardControl.SelectedPage = GetFinishedPage();
+                        filesOperationsControl1.OperationText = StringTable.SettingUpForInstollingLatest;
+                        this.__productsRemoved.Add(__currentInstruction);
+                        this.wizardControl1.SelectedPage = GoToFinalPage();
                     }
                     else
                     {
-                        _filesOperationsControl.OperationText = StringTable.FinalInstalationStep;
-                        this.FinishedProductsLog.Add(CurrentInstruction);
-                        this.wizardControl.SelectedPage = GetNextInstallPage();
+                        filesOperationsControl1.OperationText = StringTable.FinalInstalationStep;
+                        this.__productsInstalled.Add(__currentInstruction);
+                        this.wizardControl1.SelectedPage = GoToShortcutPage();
                     }
 
                     if (Program.TestSystem)
@@ -177,9 +177,9 @@ namespace InstHost
                 {
                     this.EnableCancel = false;
                     Logger.Write(StringTable.InstalationFinishedWitnErrors, Logger.MessageStatus.ERROR);
-                    _filesOperationsControl.Progress = 0;
-                    _filesOperationsControl.OperationText = AppSettings.Instance.Uninstall ? StringTable.UninstallationCanceled : StringTable.InstalationInterrupted;
-                    this.wizardControl.SelectedPage = this.wpOperationsStat;
+                    filesOperationsControl1.Progress = 0;
+                    filesOperationsControl1.OperationText = AppSettings.Instance.Uninstall ? StringTable.UninstallationCanceled : StringTable.InstalationInterrupted;
+                    this.wizardControl1.SelectedPage = this.doneWizardPage;
                 }
             });
 		}
@@ -202,39 +202,39 @@ namespace InstHost
             bool isDone = currState == InstallerService.State.Finished || currState == InstallerService.State.Error;
             this.BeginInvoke((MethodInvoker)delegate
 			{
-                _testInstalledSoftwareControl.SetText(text);
+                testInstalledSoftwareControl.SetText(text);
 				Logger.Write(string.Concat(StringTable.InfoLogField, text));
                 if (isDone)
 				{
 					if (errorText == string.Empty)
 					{
-						wizardControl.SelectedPage = GetFinishedPage();
+						wizardControl1.SelectedPage = GoToFinalPage();
 					}
 					else
 					{
 						Logger.Write(StringTable.InfoLogField + errorText);
 						MessageBox.Show(string.Format(StringTable.ErrorOccurredLogData, errorText), StringTable.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-						wizardControl.SelectedPage = this.wpOperationsStat;
+						wizardControl1.SelectedPage = this.doneWizardPage;
 					}
 				}
 			});
 
             if (command == InstallerServiceCommand.ProcessMSSQL && isDone && currState == InstallerService.State.Finished)
             {
-                _testInstalledSoftwareControl.mrThread.WaitOne();
-                _testInstalledSoftwareControl.mrThread.Close();
-                _testInstalledSoftwareControl.mrThread = null;
+                testInstalledSoftwareControl.mrThread.WaitOne();
+                testInstalledSoftwareControl.mrThread.Close();
+                testInstalledSoftwareControl.mrThread = null;
 			}
 		}
 
 		private void InitializeInstallingProductInstructions(IList<IProductInstallInstruction> instructions, Func<bool> initFunction)
 		{
             this.instructions = new List<IProductInstallInstruction>(instructions);
-            bool isData = CurrentInstruction.ProductType == InstallerService.DataProductType;
+            bool isData = __currentInstruction.ProductType == InstallerService.DataProductType;
             bool isFull = this.instructions.Find(p => p.Status == ProductInstructionStatusEnum.Updated) == null;
             if (isFull && isData)
             {
-                string deleteResult = DataManager.CleanData(pbCurrAct);
+                string deleteResult = DataManager.CleanData(filesOperationsControl1);
                 if (!string.IsNullOrEmpty(deleteResult))
                 {
                     MessageBox.Show(string.Format(StringTable.CannotClearData, deleteResult), StringTable.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -243,7 +243,7 @@ namespace InstHost
                 }
                 else
                 {
-                    pbCurrAct.OperationText = StringTable.DataClearDone;
+                    filesOperationsControl1.OperationText = StringTable.DataClearDone;
                 }
             }
 			
@@ -252,16 +252,16 @@ namespace InstHost
 			int index = 0;
 			this.Invoke((MethodInvoker)delegate
 			{
-				wizardControl.SelectedPageIndex = index + 1;
+				wizardControl1.SelectedPageIndex = index + 1;
 			});
 
 			SetProgress(1, "Prepare For Instalation Process");
 			if (!initFunction())
 				return;
 			SetProgress(25, "Checking System");
-            _testInstalledSoftwareControl.Initialized = false;
-            _testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(_testInstalledSoftwareControl_UpdateText);
-            bool initRes = _testInstalledSoftwareControl.Initialize(instructions,
+            testInstalledSoftwareControl.Initialized = false;
+            testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(_testInstalledSoftwareControl_UpdateText);
+            bool initRes = testInstalledSoftwareControl.Initialize(instructions,
                 new IProductInstallInstruction[] 
 				{ new DataTypeComparer().GetHighestType(this.instructions), }, 
                 InstType.InstallProduct,
@@ -277,14 +277,14 @@ namespace InstHost
 						if (!AppSettings.Instance.Uninstall)
 						{
                             DataManager.WriteDataFile(ProductTypeEnum.InstallerOnly);
-                            if (InstallationCanel)
+                            if (IsAbortedByUser)
                             {
                                 Logger.Write(StringTable.SecondTestDoneInstallationCanceled);
                             }
                             else
                             {
                                 Logger.Write(StringTable.SecondTestDone);
-                                this.wizardControl.SelectedPage = this.wpProductInstallTestFinish;
+                                this.wizardControl1.SelectedPage = this.testingWizardPage;
                             }
 						}
 					}
@@ -293,13 +293,13 @@ namespace InstHost
 						Logger.Write(string.Format(StringTable.UnknownOrCancel, state.ToString()), Logger.MessageStatus.ERROR);
 						if (state == SupportLib.Services.InstallerStateEnum.ErrorFinished)
 						{
-							ShowErrorMessage(MainSupportControl.GetErrorText(this._testInstalledSoftwareControl.ProductType));
+							Installer.InstallerSetup.ShowError(MainSupportControl.GetErrorText(this.testInstalledSoftwareControl.ProductType));
 						}
 						return;
 					}
 
-					this.wizardControl.SelectedPage = this.wpFilesOperations;
-					_testInstalledSoftwareControl.Initialized = true;
+					this.wizardControl1.SelectedPage = this.installWizardPage;
+					testInstalledSoftwareControl.Initialized = true;
 
                 });
 
@@ -307,7 +307,7 @@ namespace InstHost
 
         void _testInstalledSoftwareControl_UpdateText(object sender, UpdateTextEventArgs e)
         {
-            _filesOperationsControl.OperationText = e.Text;
+            filesOperationsControl1.OperationText = e.Text;
         }
 	}
 }

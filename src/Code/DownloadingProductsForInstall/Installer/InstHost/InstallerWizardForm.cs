@@ -11,7 +11,6 @@ using System.IO;
 
 using DevExpress.XtraEditors.Controls;
 
-using SupportLib.SupportInstr;
 using SupportLib;
 using Microsoft.Win32;
 
@@ -247,12 +246,11 @@ namespace InstHost
 			this.mainSupportControl1.Appearance.Options.UseBackColor = true;
 			this.mainSupportControl1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.mainSupportControl1.HeaderText = "Setup";
-			this.mainSupportControl1.InstalledProduct = null;
+			this.mainSupportControl1.CurrentProduct = null;
 			this.mainSupportControl1.Location = new System.Drawing.Point(10, 0);
 			this.mainSupportControl1.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Flat;
 			this.mainSupportControl1.LookAndFeel.UseDefaultLookAndFeel = false;
 			this.mainSupportControl1.Name = "mainSupportControl1";
-			this.mainSupportControl1.ProductName = "Product";
 			this.mainSupportControl1.Size = new System.Drawing.Size(514, 240);
 			this.mainSupportControl1.TabIndex = 0;
 			//
@@ -311,7 +309,7 @@ namespace InstHost
 			this.filesOperationsControl1.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Flat;
 			this.filesOperationsControl1.LookAndFeel.UseDefaultLookAndFeel = false;
 			this.filesOperationsControl1.Name = "filesOperationsControl1";
-			this.filesOperationsControl1.MainCaption = "??";
+			this.filesOperationsControl1.MainCaption = "Установка";
 			this.filesOperationsControl1.Progress = 0;
 			this.filesOperationsControl1.Size = new System.Drawing.Size(514, 240);
 			this.filesOperationsControl1.TabIndex = 0;
@@ -390,7 +388,7 @@ namespace InstHost
 			this.testInstalledSoftwareControl.IsTestEnabled = true;
 			this.testInstalledSoftwareControl.Location = new System.Drawing.Point(0, 0);
 			this.testInstalledSoftwareControl.Name = "testInstalledSoftwareControl";
-			this.testInstalledSoftwareControl.MainCaption = "??";
+			this.testInstalledSoftwareControl.MainCaption = "Проверка установки";
 			this.testInstalledSoftwareControl.Progress = 50;
 			this.testInstalledSoftwareControl.Size = new System.Drawing.Size(534, 240);
 			this.testInstalledSoftwareControl.TabIndex = 0;

@@ -13,7 +13,6 @@ using InstEngine;
 using InstInterface;
 using InstResources;
 using Microsoft.Win32;
-using MyHost.Properties;
 using DevExpress.XtraEditors.Controls;
 using SupportLib;
 using SupportLib.Services;
@@ -31,15 +30,15 @@ namespace InstHost
                 Invoke(new MethodInvoker(delegate
                                              {
                                                  {
-                                                     pbCytSO0U4.Progress = progressState;
-                                                     pbCytSO0U4.OperationText = operationName;
+                                                     filesOperationsControl1.Progress = progressState;
+                                                     filesOperationsControl1.OperationText = operationName;
                                                      if (writeToLog) Logger.Write("Read progress is "+ progressState + ". Operation name is "+ operationName);
                                                  }
                                              }));
                 return;
             }
-            pbCytSO0U4.Progress = progressState;
-            pbCytSO0U4.OperationText = operationName;
+            filesOperationsControl1.Progress = progressState;
+            filesOperationsControl1.OperationText = operationName;
             if (writeToLog) Logger.Write("Read progress is "+ progressState + ". Operation name is "+ operationName);
         }
 
@@ -57,19 +56,19 @@ namespace InstHost
             if (isSuccess)
             {
                 Logger.Write("Installation process done successfully.");
-                pbCytSO0U4.Progress = 100;
-                FvbJBPyVIi = false;
+                filesOperationsControl1.Progress = 100;
+                __installRunning = false;
                 if (CheckCanContinueInstallation())
                 {
-                    pbCytSO0U4.OperationText = "Установка завершена";
-                    PepJCUBaQy.Add(JpuJDetKxP);
-                    zo2JsRdPSa.SelectedPage = GoToFinalPage();
+                    filesOperationsControl1.OperationText = "Установка завершена";
+                    __productsUpdated.Add(__currentInstruction);
+                    wizardControl1.SelectedPage = GoToFinalPage();
                 }
                 else
                 {
-                    pbCytSO0U4.OperationText = "Установка успешно завершена";
-                    LsNJaF0NDx.Add(JpuJDetKxP);
-                    zo2JsRdPSa.SelectedPage = GoToShortcutPage();
+                    filesOperationsControl1.OperationText = "Установка успешно завершена";
+                    __productsInstalled.Add(__currentInstruction);
+                    wizardControl1.SelectedPage = GoToShortcutPage();
                 }
 
                 if (DiContainer.IsRegistered<IInstallerService>())
@@ -79,14 +78,14 @@ namespace InstHost
             }
             else
             {
-                FvbJBPyVIi = false;
+                __installRunning = false;
                 Logger.Write("Starting InstallFinalPage because installation was fail and productInstallInstructions is empty.", Logger.MessageStatus.Error);
-                pbCytSO0U4.Progress = 0;
+                filesOperationsControl1.Progress = 0;
                 string message = CheckCanContinueInstallation()
                     ? "Установка завершилась с ошибкой"
                     : "Ошибка установки";
-                pbCytSO0U4.OperationText = message;
-                zo2JsRdPSa.SelectedPage = OAxJG2JOK4;
+                filesOperationsControl1.OperationText = message;
+                wizardControl1.SelectedPage = doneWizardPage;
             }
         }
 
@@ -94,12 +93,12 @@ namespace InstHost
         private BaseWizardPage GoToShortcutPage()
         {
             Logger.Write("Starting ShortcutsPage.");
-            if (JpuJDetKxP.ProductShortcuts.Count > 0)
+            if (__currentInstruction.ProductShortcuts.Count > 0)
             {
-                Jhiyn1oY7Z.InstalledProduct = JpuJDetKxP;
-                Jhiyn1oY7Z.UpdateShortcutsAndParamsInfo(String.Format("Продукт {0} успешно установлен.", JpuJDetKxP.ProductInfo.Name));
-                Jhiyn1oY7Z.InitShortcutsList();
-                return DLVyQFhfDP;
+                shortcutsControl.InstalledProduct = __currentInstruction;
+                shortcutsControl.UpdateShortcutsAndParamsInfo(String.Format("Продукт {0} успешно установлен.", __currentInstruction.ProductInfo.Name));
+                shortcutsControl.InitShortcutsList();
+                return shortcutsWizardPage;
             }
             return GoToFinalPage();
         }
@@ -108,28 +107,28 @@ namespace InstHost
         private BaseWizardPage GoToRunAfterInstall()
         {
             Logger.Write("Starting RunAfterInstallPage.");
-            if (JpuJDetKxP.GetInstallOnAnotherProductRunInstruction() == null)
+            if (__currentInstruction.GetInstallOnAnotherProductRunInstruction() == null)
             {
                 return GoToFinalPage();
             }
-            h9OyAA0Emy.InstalledProduct = JpuJDetKxP;
+            runAfterControl.InstalledProduct = __currentInstruction;
 
-            h9OyAA0Emy.UpdateShortcutsAndParamsInfo();
-            h9OyAA0Emy.InitRunAfterInstructionsList();
-            return OeFyY3JObO;
+            runAfterControl.UpdateShortcutsAndParamsInfo();
+            runAfterControl.InitRunAfterInstructionsList();
+            return runAfterWizardPage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private BaseWizardPage GoToFinalPage()
         {
-            var notProcessedInstructions = new List<IProductInstallInstruction>(XCuJLmDRB5.Except(LsNJaF0NDx).Except(PepJCUBaQy).Except(MKkJoALl5D));
+            var notProcessedInstructions = new List<IProductInstallInstruction>(__productsSelected.Except(__productsInstalled).Except(__productsUpdated).Except(__productsRemoved));
             if (notProcessedInstructions.Count > 0)
             {
-                JpuJDetKxP = notProcessedInstructions[0];
-                return KKtJ0gwtd1();
+                __currentInstruction = notProcessedInstructions[0];
+                return GetPageForProductType();
             }
-            ClFyXI9G2j.RefreshResult();
-            return OAxJG2JOK4;
+            finalReportControl.RefreshResult();
+            return doneWizardPage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -141,8 +140,8 @@ namespace InstHost
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnFormClosing(Object eSender, CancelEventArgs e)
         {
-            if (zo2JsRdPSa.SelectedPage == OAxJG2JOK4) return;
-            if (Uf4JvpoEZM) return;
+            if (wizardControl1.SelectedPage == doneWizardPage) return;
+            if (__loadingFailed) return;
             e.Cancel = true;
             CloseInstallerWizardForm();
         }
@@ -160,23 +159,23 @@ namespace InstHost
                 return;
 
             Logger.Write("User close form");
-            if (FvbJBPyVIi)
+            if (__installRunning)
             {
                 Logger.Write("InstallerWizardForm aborted by user");
                 IsAbortedByUser = true;
                 return;
             }
-            j6nJPPeaVs = true;
-            zo2JsRdPSa.SelectedPage = OAxJG2JOK4;
+            __abortedByUser = true;
+            wizardControl1.SelectedPage = doneWizardPage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(Boolean disposing)
         {
             Logger.Write("Disposing container");
-            if (disposing && (ov8J9g1GmF != null))
+            if (disposing && (components != null))
             {
-                ov8J9g1GmF.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
 
@@ -186,8 +185,8 @@ namespace InstHost
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void StopRce1ForeverDetectThreat()
         {
-            if (uMGJkuMBQ9() != null)
-                uMGJkuMBQ9().Interrupt();
+            if (__icoLoaderThread != null)
+                __icoLoaderThread.Interrupt();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -195,26 +194,26 @@ namespace InstHost
         {
             Logger.Write("Starting InstallProductPage.");
 
-            mpoylZFbPt.SetEnabled(true);
-            return db4yfdyCIR;
+            testInstalledSoftwareControl.SetEnabled(true);
+            return testingWizardPage;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGoToFinalPageClick(Object eSender, EventArgs e)
         {
             Logger.Write("Going to the next page after testing.");
-            zo2JsRdPSa.SelectedPage = GoToFinalPage();
+            wizardControl1.SelectedPage = GoToFinalPage();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WatingForTestThreading(Object eSender, EventArgs e)
         {
-            mpoylZFbPt.SetEnabled(false);
+            testInstalledSoftwareControl.SetEnabled(false);
             Logger.Write("Aborting test threads, during starting new test product threads.");
 
             new Thread(DoTestInstalledProductThread_TimeOut).Start();
-            blTJFDGrKp = new Thread(DoTestInstalledProductThread);
-            blTJFDGrKp.Start();
+            __testThread = new Thread(DoTestInstalledProductThread);
+            __testThread.Start();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -228,7 +227,7 @@ namespace InstHost
             int LocalPercentDone = 0;
             while (true)
             {
-                TestProductStateLocal = VVLJO4ck6Q;
+                TestProductStateLocal = __testingState;
                 switch (TestProductStateLocal)
                 {
                     case TestingStateEnum.NotStarted:
@@ -241,13 +240,13 @@ namespace InstHost
                         {
                             var span = DateTime.Now - startDateTime;
                             LocalPercentDone = (int)(90 * span.TotalSeconds.MyLimitValue(tIMEOUT) / tIMEOUT);
-                            NE0JV76ZXT(LocalPercentDone);
+                            UpdateProgressBar(LocalPercentDone);
                             Thread.Sleep(100);
                             if (LocalPercentDone == 90)
                             {
                                 try
                                 {
-                                    blTJFDGrKp.Abort();
+                                    __testThread.Abort();
 
                                     Process testerProcess = Process.GetProcesses().ToList().Find(item => !item.MainWindowTitle.IsNullOrEmpty() && item.MainWindowTitle.Trim().StartsWith("CSCommonTestTool"));
                                     if (testerProcess != null)
@@ -257,10 +256,10 @@ namespace InstHost
                                 {
                                 }
 
-                                jK7JfhmbcF("Тест Закончен", false, "");
-                                VVLJO4ck6Q = TestingStateEnum.Finished;
+                                WriteToLogContol("Тест Закончен", false, "");
+                                __testingState = TestingStateEnum.Finished;
                                 Thread.Sleep(2000);
-                                jK7JfhmbcF("Тест Закончен", true, "Время тестирования превысило " + tIMEOUT + " секунд");
+                                WriteToLogContol("Тест Закончен", true, "Время тестирования превысило " + tIMEOUT + " секунд");
                                 return;
                             }
                         }
@@ -270,7 +269,7 @@ namespace InstHost
                         for (int iii = 0; iii <= 20; iii++)
                         {
                             LocalPercentDone = PastDone + (int)(iii * (100 - PastDone) / 20d);
-                            NE0JV76ZXT(LocalPercentDone);
+                            UpdateProgressBar(LocalPercentDone);
                             Thread.Sleep(50);
                         }
                         return;

@@ -17,6 +17,13 @@ namespace InstHost
         private IContainer components;
         private DevExpress.XtraEditors.CheckedListBoxControl _runAfterList;
 
+        public RunAfterControl()
+        {
+            InitializeComponent();
+
+            InstallerService.OnCommand += _onCommandReceived;
+        }
+
         public IProductInstallInstruction InstalledProduct
         {
             get { return _installedProduct; }
@@ -42,7 +49,7 @@ namespace InstHost
         /// <summary>
         /// show list
         /// </summary>
-        public void ShowList()
+        public void InitRunAfterInstructionsList()
         {
             _runAfterList.Items.Clear();
 
@@ -51,6 +58,13 @@ namespace InstHost
             {
                 _runAfterList.Items.Add(r, r.Name, r.Checked ? CheckState.Checked : CheckState.Unchecked, true);
             }
+        }
+
+        /// <summary>
+        /// the run after page shows no shortcuts or parameters text: nothing to update
+        /// </summary>
+        public void UpdateShortcutsAndParamsInfo()
+        {
         }
 
         public string RunAfterProcessPath() 

@@ -24,35 +24,35 @@ namespace InstHost
     {
         #region ---------------- Private fields ----------------
         private System.ComponentModel.IContainer components;
-        private MyWizardControl wCMain;
+        private MyWizardControl wizardControl1;
 
-        private CompletionWizardPage  wpSuccess;
-        private WizardPage wpFileOperations;
-        private WelcomeWizardPage wpWelcome;
+        private CompletionWizardPage  doneWizardPage;
+        private WizardPage installWizardPage;
+        private WelcomeWizardPage welcomeWizardPage1;
         private PanelControl panelControl1;
-        private WizardPage wpProducts;
-        private WizardPage wpRequirements;
-        private WizardPage wpLicenseAgreement;
-        private WizardPage wpPath;
-        private WizardPage wpRun;
-        private WizardPage wpReport;
-        private WizardPage wpUninstallWelcomePage;
-        private ProductListControl ctlProductList;
-        private RequirementsControl ctlRequirements;
-        private FilesOperationsControl ctlFileOperations;
-        private FinalReportControl ctlFinalReport;
+        private WizardPage productsWizardPage;
+        private WizardPage requirementsWarningWizardPage;
+        private WizardPage termsWizardPage;
+        private WizardPage choosePathWizardPage;
+        private WizardPage detailsWizardPage;
+        private WizardPage supportWizardPage;
+        private WizardPage shortcutsWizardPage;
+        private ProductListControl productListControl;
+        private RequirementsControl potentiallyInstalledProductsControl;
+        private FilesOperationsControl filesOperationsControl1;
+        private FinalReportControl finalReportControl;
         private TableLayoutPanel tableLayoutPanel1;
-        private LabelControl lbSuccess3;
-        private LabelControl lbSuccess2;
+        private LabelControl labelControl1;
+        private LabelControl labelControl2;
         private IProductInstallInstruction __activeInstruction;
         private readonly List<IProductInstallInstruction> __productsSelected;
         private readonly List<IProductInstallInstruction> __productsInstalled;
         private readonly List<IProductInstallInstruction> __productsRemoved;
         private readonly List<IProductInstallInstruction> __productsUpdated;
         private readonly List<ProductDescription> __otherProducts;
-        private ShortcutsControl ctlPhotoShortcut;
-        private SupportLib.MainSupportControl msCommonSupportPage;
-        private ChoosePathControl ctlChoosePath;
+        private ShortcutsControl shortcutsControl;
+        private SupportLib.MainSupportControl mainSupportControl1;
+        private ChoosePathControl choosePathControl;
         private bool __skinActivated;
         private bool __loadingFailed;
         private IProductInstallInstruction __currentInstruction;
@@ -62,16 +62,16 @@ namespace InstHost
         private string __ChosenPath;
         private DefaultLookAndFeel defaultLookAndFeel1;
         private string __licenseTerms;
-        private WizardPage wpRunAfter;
-        private RunAfterControl ctlRunAfter;
-        private WizardPage wpSkinSelect;
+        private WizardPage runAfterWizardPage;
+        private RunAfterControl runAfterControl;
+        private WizardPage selectSkinWizardPage;
         private bool mbLoadFromInternet = false;
         private bool mbOverwriteFiles = false;
-        private SelectSkinControl skinSelectControl;
-        private WizardPage wpTest;
-        private TestInstalledSoftwareControl TestInstalledControl;
-        private UninstalDetailsControl ctlUninstallDetails;
-        private WizardPage wpUninstallPage;
+        private SelectSkinControl selectSkinControl;
+        private WizardPage testingWizardPage;
+        private TestInstalledSoftwareControl testInstalledSoftwareControl;
+        private UninstalDetailsControl uninstalDetailsControl;
+        private WizardPage uninstallWizardPage;
         private TermsOfServicesControl termsOfServicesControl1;
 
         private InstallerWizardForm.TestingStateEnum __testingState;
@@ -100,7 +100,7 @@ namespace InstHost
         {
             get
             {
-                return ctlProductList.ProductsSelected.FindAll(
+                return productListControl.ProductsSelected.FindAll(
                     delegate(IProductInstallInstruction instr)
                     {
                         return instr.ProductToInstall != null ? instr.ProductToInstall.DistributionType != DistributionTypes.Download : false;
@@ -133,35 +133,35 @@ namespace InstHost
 
             initUserArea();
 
-            this.Closing += new System.ComponentModel.CancelEventHandler(TestInstaller_Closing);
+            this.Closing += new System.ComponentModel.CancelEventHandler(OnFormClosing);
 
-            wCMain.SelectedPageChanging += new WizardPageChangingEventHandler(wcMain_SelectedPageChanging);
-            wCMain.CancelClick += new CancelEventHandler(wCMain_CancelClick);
-            wCMain.FinishClick += new CancelEventHandler(wCMain_FinishClick);
+            wizardControl1.SelectedPageChanging += new WizardPageChangingEventHandler(SelectPageWasChanged);
+            wizardControl1.CancelClick += new CancelEventHandler(OnFormClosing);
+            wizardControl1.FinishClick += new CancelEventHandler(OnFinishClick);
 
             InstallerService.OnCommand += new EventHandler<ServiceCommandArgs>(ProcessInstallerServiceRequest);
 
-            SetAllowCancel(wpPath, false);
-            SetPageVisible(wpPath, false);
-            SetAllowCancel(wpRun, false);
+            SetAllowCancel(choosePathWizardPage, false);
+            SetPageVisible(choosePathWizardPage, false);
+            SetAllowCancel(detailsWizardPage, false);
 
-            wpTest.AllowBack = false;
-            SetPageVisible(wpTest, false);
+            testingWizardPage.AllowBack = false;
+            SetPageVisible(testingWizardPage, false);
 
-            TestInstalledControl.TestButtonClicked += new EventHandler(TestInstalledControl_TestButtonClicked);
-            TestInstalledControl.TestFinished += new EventHandler(TestInstalledControl_TestFinished);
-            termsOfServicesControl1.AcceptChanged += new EventHandler(termsOfServicesControl1_AcceptChanged);
+            testInstalledSoftwareControl.TestButtonClicked += new EventHandler(WatingForTestThreading);
+            testInstalledSoftwareControl.TestFinished += new EventHandler(OnGoToFinalPageClick);
+            termsOfServicesControl1.IsAgreeChanged += new EventHandler(termsControl_IsAgreeChanged);
 
-            SetAllowCancel(wpSuccess, false);
-            SetAllowNext(wpSuccess, false);
+            SetAllowCancel(doneWizardPage, false);
+            SetAllowNext(doneWizardPage, false);
 
-            ctlProductList.OtherProducts = __otherProducts;
-            FillProductList(ctlProductList, __activeInstruction);
-            ctlFinalReport.ProductsLoaded = new List<IProductInstallInstruction> { __activeInstruction };
-            ctlFinalReport.ProductsSelected = __productsSelected;
-            ctlFinalReport.ProductsInstalled = __productsInstalled;
-            ctlFinalReport.ProductsUpdated = __productsUpdated;
-            ctlFinalReport.ProductsRemoved = __productsRemoved;
+            productListControl.OtherProducts = __otherProducts;
+            FillProductList(productListControl, __activeInstruction);
+            finalReportControl.ProductsLoaded = new List<IProductInstallInstruction> { __activeInstruction };
+            finalReportControl.ProductsSelected = __productsSelected;
+            finalReportControl.ProductsInstalled = __productsInstalled;
+            finalReportControl.ProductsUpdated = __productsUpdated;
+            finalReportControl.ProductsRemoved = __productsRemoved;
 
             WriteTrace("");
         }
@@ -173,15 +173,15 @@ namespace InstHost
             {
                 try
                 {
-                    WizardPageCollection pages = wCMain.Pages;
-                    BaseWizardPage p = wCMain.SelectedPage;
+                    WizardPageCollection pages = wizardControl1.Pages;
+                    BaseWizardPage p = wizardControl1.SelectedPage;
                     int index = pages.IndexOf(p);
 
                     if (index >= 0 && index + 1 < pages.Count)
                     {
                         this.Invoke(new MethodInvoker(delegate()
                             {
-                                wCMain.SelectedPage = wCMain.Pages[index + 1];
+                                wizardControl1.SelectedPage = wizardControl1.Pages[index + 1];
                             }));
                     }
                 }
@@ -196,7 +196,7 @@ namespace InstHost
             {
                 try
                 {
-                    Program.InstallerService.InstallerCommand = InstallerServiceCommand.None;
+                    InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
 
                     Thread.Sleep(500);
                     
@@ -214,9 +214,9 @@ namespace InstHost
         }
 
 
-        #region [] private void TestInstaller_Load(object sender, System.EventArgs e)
+        #region [] private void InstallerWizardForm_Load(object sender, System.EventArgs e)
 
-        private void TestInstaller_Load(object sender, System.EventArgs e)
+        private void InstallerWizardForm_Load(object sender, System.EventArgs e)
         {
             if (this.DesignMode)
                 return;
@@ -227,7 +227,7 @@ namespace InstHost
 
             if (__activeInstruction == null)
             {
-                HideSplashScreen();
+                Program.CloseSplashScreen();
 
                 Logger.Write(AssemblyLoader.LoadingErrors);
 
@@ -241,10 +241,10 @@ namespace InstHost
 
             SelectCase();
 
-            FillProductList(ctlProductList, __activeInstruction);
-            ctlFinalReport.ProductsLoaded = new List<IProductInstallInstruction> { __activeInstruction };
+            FillProductList(productListControl, __activeInstruction);
+            finalReportControl.ProductsLoaded = new List<IProductInstallInstruction> { __activeInstruction };
 
-            HideSplashScreen();
+            Program.CloseSplashScreen();
         }
 
        
@@ -252,8 +252,8 @@ namespace InstHost
 
         public void LoadSoftInstructions()
         {
-            string instructionTypeName = "";
-            string instructionMemberName = "";
+            string instructionTypeName = "InstInterface";
+            string instructionMemberName = "IProductInstallInstruction";
 
             string archDir = AppDomain.CurrentDomain.BaseDirectory;
             WriteTrace("" + archDir);
@@ -277,7 +277,7 @@ namespace InstHost
                         continue;
                     }
 
-                    FindInstructionInAssembly(__fileAssembly, instructionTypeName, instructionMemberName);
+                    ProcessAssembly(__fileAssembly, instructionTypeName, instructionMemberName);
                 }
 
                 catch (Exception ex)
@@ -296,7 +296,7 @@ namespace InstHost
             {
                 Assembly __currentsAssembly = Assembly.GetExecutingAssembly();
 
-                FindInstructionInAssembly(__currentsAssembly, instructionTypeName, instructionMemberName);
+                ProcessAssembly(__currentsAssembly, instructionTypeName, instructionMemberName);
 
                 if (__activeInstruction == null)
                     throw new Exception("");
@@ -311,5 +311,96 @@ namespace InstHost
 
         }
 
+        #region ---------------- Wizard helpers ----------------
+        private bool __installRunning;
+        private bool __abortedByUser;
+        private bool __requirementsOutdated;
+        private Thread __testThread;
+        private List<IProductInstallInstruction> _productInstallInstructions;
+        private List<IProductInstallInstruction> instructions;
+        private bool isCloudWin = false;
+
+        private string PackageName { get; set; }
+
+        private bool EnableCancel
+        {
+            set { SetAllowCancel(wizardControl1.SelectedPage, value); }
+        }
+
+        public enum TestingStateEnum
+        {
+            NotStarted,
+            Started,
+            Finished
+        }
+
+        private static void WriteTrace(string text)
+        {
+            Logger.Write(text, Logger.MessageStatus.LogOnly);
+        }
+
+        private static void SetAllowCancel(BaseWizardPage page, bool allow)
+        {
+            page.AllowCancel = allow;
+        }
+
+        private static void SetAllowNext(BaseWizardPage page, bool allow)
+        {
+            page.AllowNext = allow;
+        }
+
+        private static void SetPageVisible(BaseWizardPage page, bool visible)
+        {
+            page.Visible = visible;
+        }
+
+        private void initUserArea()
+        {
+            UserAreaFunctions.UserAreaLocalization.Localization = "ru";
+        }
+
+        private void FillProductList(ProductListControl list, IProductInstallInstruction instruction)
+        {
+            list.ProductLoaded = instruction;
+            list.ProductsUpdated = __productsUpdated;
+        }
+
+        /// <summary>
+        /// Запускает установку (или удаление) текущего продукта и возвращает страницу хода установки.
+        /// </summary>
+        private WizardPage StartInstallationPage()
+        {
+            Logger.Write("Starting installation of " + __currentInstruction.ProductDescription.Name);
+            InstallPath = ChosenPath = choosePathControl.Path;
+            __currentInstruction.Processor = this;
+            __installRunning = true;
+            IProductInstallInstruction instruction = __currentInstruction;
+            new Thread(delegate()
+            {
+                if (AppSettings.Instance.Uninstall)
+                    instruction.Uninstall();
+                else
+                    instruction.Install();
+            }).Start();
+            return installWizardPage;
+        }
+
+        /// <summary>
+        /// Удалять ли вместе с продуктами данные пользователя (выбор на странице удаления).
+        /// </summary>
+        private void SetUninstallInstructions()
+        {
+            foreach (IProductInstallInstruction instruction in _productInstallInstructions)
+                instruction.UninstallIsDeleteFromAppData = uninstalDetailsControl.AppData;
+        }
+
+        /// <summary>
+        /// Установка обновляет уже установленный продукт.
+        /// </summary>
+        private bool CheckCanContinueInstallation()
+        {
+            return __currentInstruction.UpdatedProduct != null;
+        }
+        #endregion
     }
 }

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using InstInterface;
+
+namespace InstHost
+{
+    /// <summary>
+    /// Настройки программы установки, хранятся в файле settings.xml рядом с программой.
+    /// </summary>
+    public class AppSettings
+    {
+        private static AppSettings _instance;
+
+        public static AppSettings Instance
+        {
+            get { return _instance ?? (_instance = new AppSettings()); }
+        }
+
+        public static string FileName
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.xml"); }
+        }
+
+        /// <summary>Установка продукта.</summary>
+        public bool Install { get; set; }
+
+        /// <summary>Программа запущена для удаления продукта.</summary>
+        public bool Uninstall { get; set; }
+
+        public void Load()
+        {
+            try
+            {
+                if (!File.Exists(FileName))
+                    return;
+
+                using (var stream = File.OpenRead(FileName))
+                {
+                    var loaded = (AppSettings)new XmlSerializer(typeof(AppSettings)).Deserialize(stream);
+                    Install = loaded.Install;
+                    Uninstall = loaded.Uninstall;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Write("Settings loading failed: " + ex, Logger.MessageStatus.Warning);
+            }
+        }
+
+        public void Save()
+        {
+            try
+            {
+                using (var stream = File.Create(FileName))
+                    new XmlSerializer(typeof(AppSettings)).Serialize(stream, this);
+            }
+            catch (Exception ex)
+            {
+                Logger.Write("Settings saving failed: " + ex, Logger.MessageStatus.Warning);
+            }
+        }
+    }
+}

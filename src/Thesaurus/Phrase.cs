@@ -1,0 +1,10 @@
+namespace Thesaurus
+{
+    /// <summary>
+    /// Фразы, тексты которых выдаёт MultiLang.ResourceFactory.
+    /// </summary>
+    public enum Phrase
+    {
+        RemoveHardwareOperation
+    }
+}

@@ -1,0 +1,170 @@
+// Stand-in product package: the installation instruction of one small sample product. Real products ship their own
+// package (AssemblyLoader.LinkName + ".dll"); this one copies its embedded files into the chosen folder and registers
+// itself under HKCU as Utils.CheckProductRegistration reads it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using InstHostLib;
+using InstInterface;
+using InstInterface.Requirements;
+using Microsoft.Win32;
+
+namespace SampleProduct
+{
+    public class SampleInstruction : IProductInstallInstruction, IProductInstallation
+    {
+        private readonly ProductDescription description = new ProductDescription
+        {
+            Name = "Sample Product",
+            ShortName = "SampleSoft",
+            Version = "1.0.0",
+            BuildDate = new DateTime(2026, 1, 15),
+            Checksum = "5A3F1C9E",
+            Locale = "RU",
+            Manufacturer = "Sample Vendor",
+            ProductType = ProductTypeEnum.Soft,
+            Size = 1
+        };
+        private readonly Dictionary<string, string> customParams = new Dictionary<string, string>();
+
+        public SampleInstruction()
+        {
+            Status = ProductInstructionStatusEnum.None;
+            ProductToInstall = new ProductToInstall { DistributionType = DistributionTypes.Box };
+            Requirements = new List<ProductRequirement> { new MinOSVersionRequirement { Name = "Windows XP или новее", Version = MinOSVersionRequirement.OSNamesEnum.WindowsXP } };
+            ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "readme.txt" } };
+            Licenses = new List<ILicense>();
+            UninstallIsDeleteFromProgramFiles = true;
+        }
+
+        public ProductDescription ProductDescription { get { return description; } }
+        public ProductDescription ProductInfo { get { return description; } }
+        public ProductDescription UpdatedProduct { get; set; }
+        public ProductInstructionStatusEnum Status { get; set; }
+        public ProductTypeEnum ProductType { get { return description.ProductType; } }
+        public ProductToInstall ProductToInstall { get; private set; }
+        public IProductInstallation Installation { get { return this; } }
+        public IProductInstallInstructionProcessor Processor { get; set; }
+        public bool OnlyUpdateOldVersion { get { return false; } }
+        public bool UninstallIsDeleteFromProgramFiles { get; set; }
+        public bool UninstallIsDeleteFromAppData { get; set; }
+        public List<ProductRequirement> Requirements { get; private set; }
+        public List<ProductShortcut> ProductShortcuts { get; private set; }
+        public List<ILicense> Licenses { get; private set; }
+
+        /// <summary>HKCU key of the installed product, as Utils.CheckProductRegistration reads it.</summary>
+        public string RegistryKey
+        {
+            get { return string.Format(@"Software\{0}\{1}\{2}\{3}", description.ShortName, description.Checksum, description.Name, description.Version); }
+        }
+
+        /// <summary>The user's data of the product (kept on uninstall unless asked otherwise).</summary>
+        public static string DataDirectory
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SampleSoft"); }
+        }
+
+        public IEnumerable<ProductRequirement> GetRequirements() { return Requirements; }
+
+        public string GetCustomParam(string name)
+        {
+            string value;
+            return customParams.TryGetValue(name, out value) ? value : null;
+        }
+
+        public void AddCustomParam(string name, string value) { customParams[name] = value; }
+
+        public object GetRunAfterProcess()
+        {
+            return description.InstallDir == null ? null
+                : new RunAfterProcessDesc { Name = "Открыть readme.txt", Checked = true, Path = Path.Combine(description.InstallDir, "readme.txt") };
+        }
+
+        public object GetInstallOnAnotherProductRunInstruction() { return GetRunAfterProcess(); }
+
+        public void Link(string installDir)
+        {
+            description.InstallDir = installDir;
+            description.InstallLocation = installDir;
+        }
+
+        public void Install()
+        {
+            string dir = Processor.InstallPath;
+            var written = new List<string>();
+            try
+            {
+                Directory.CreateDirectory(dir);
+                Assembly assembly = GetType().Assembly;
+                string[] names = assembly.GetManifestResourceNames();
+                for (int i = 0; i < names.Length; i++)
+                {
+                    if (Processor.IsAbortedByUser)
+                        throw new OperationCanceledException("Installation aborted by user");
+
+                    string target = Path.Combine(dir, Path.GetFileName(names[i]));
+                    Processor.ReportProgress("Копирование " + target, 10 + 70 * i / names.Length);
+                    using (Stream source = assembly.GetManifestResourceStream(names[i]))
+                    using (Stream output = File.Create(target))
+                        source.CopyTo(output);
+                    written.Add(target);
+                    System.Threading.Thread.Sleep(300);
+                }
+
+                Directory.CreateDirectory(DataDirectory);
+                File.WriteAllText(Path.Combine(DataDirectory, "user.dat"), "user data of " + description.Name);
+
+                Processor.ReportProgress("Регистрация продукта", 90);
+                string itemsFile = Path.Combine(dir, "items.lst");
+                var items = new List<string>();
+                foreach (string file in written)
+                {
+                    items.Add(file);
+                    items.Add("file");
+                }
+                File.WriteAllLines(itemsFile, items.ToArray());
+
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(RegistryKey))
+                {
+                    key.SetValue("TypeID", description.ProductType.ToString());
+                    key.SetValue("BuildDate", description.BuildDate.ToBinary().ToString());
+                    key.SetValue("Version", description.Version);
+                    key.SetValue("Locale", description.Locale);
+                    key.SetValue("InstallDir", dir);
+                    using (RegistryKey itemsKey = key.CreateSubKey("Items"))
+                        itemsKey.SetValue(null, itemsFile);
+                }
+                Link(dir);
+                Processor.InstallProcessDone(true);
+            }
+            catch (Exception ex)
+            {
+                Logger.Write("Sample product installation failed: " + ex.Message, Logger.MessageStatus.Error);
+                foreach (string file in written)
+                    File.Delete(file);
+                Processor.InstallProcessDone(false);
+            }
+        }
+
+        public void Uninstall()
+        {
+            try
+            {
+                string dir = description.InstallDir;
+                Processor.ReportProgress("Удаление " + dir, 30);
+                if (UninstallIsDeleteFromProgramFiles && dir != null && Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+                if (UninstallIsDeleteFromAppData && Directory.Exists(DataDirectory))
+                    Directory.Delete(DataDirectory, true);
+                Registry.CurrentUser.DeleteSubKeyTree(string.Format(@"Software\{0}", description.ShortName), false);
+                Processor.InstallProcessDone(true);
+            }
+            catch (Exception ex)
+            {
+                Logger.Write("Sample product uninstall failed: " + ex.Message, Logger.MessageStatus.Error);
+                Processor.InstallProcessDone(false);
+            }
+        }
+    }
+}
