@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace InstHost.Tests
+{
+    /// <summary>Runs forms of the program on a UI thread, answers its message boxes, and starts the program as a process.</summary>
+    internal static class Ui
+    {
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromMinutes(3)))
+                throw new TimeoutException("UI test did not end");
+            if (error != null)
+                throw new Exception("UI test failed", error);
+        }
+
+        public static bool Pump(Func<bool> until, int milliseconds = 30000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!until() && watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return until();
+        }
+
+        /// <summary>Answers every message box shown on this thread with the next answer (the last one repeats); returns their texts.</summary>
+        public static List<string> AnswerMessageBoxes(params DialogResult[] answers)
+        {
+            var texts = new List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                foreach (Form form in new List<Form>(GetOpenForms()))
+                {
+                    if (form.GetType().Name != "MessageBoxForm" || !form.Visible)
+                        continue;
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                    form.DialogResult = answers[Math.Min(texts.Count - 1, answers.Length - 1)];
+                }
+            };
+            timer.Start();
+            return texts;
+        }
+
+        private static IEnumerable<Form> GetOpenForms()
+        {
+            foreach (Form form in Application.OpenForms)
+                yield return form;
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        /// <summary>Copies the program (without the named files) into a new folder and starts it there with its own temp folder.</summary>
+        public static Process StartProgram(string folder, string arguments, params string[] leaveOut)
+        {
+            string source = AppDomain.CurrentDomain.BaseDirectory;
+            Directory.CreateDirectory(Path.Combine(folder, "tmp"));
+            foreach (string file in Directory.GetFiles(source))
+                if (Array.IndexOf(leaveOut, Path.GetFileName(file)) < 0)
+                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "InstHost.exe") + "\" " + arguments) { UseShellExecute = false };
+            start.EnvironmentVariables["TMPDIR"] = Path.Combine(folder, "tmp");
+            return Process.Start(start);
+        }
+
+        public static string Log(string folder)
+        {
+            string file = Path.Combine(folder, "tmp", "InstHost.log");
+            return File.Exists(file) ? File.ReadAllText(file) : "";
+        }
+
+        /// <summary>Presses Return in the window that has the focus (xdotool), as a user answers a message box.</summary>
+        public static void PressReturn()
+        {
+            using (Process key = Process.Start(new ProcessStartInfo("xdotool", "key Return") { UseShellExecute = false }))
+                key.WaitForExit();
+        }
+    }
+}
