@@ -32,10 +32,21 @@ namespace SampleProduct
         {
             Status = ProductInstructionStatusEnum.None;
             ProductToInstall = new ProductToInstall { DistributionType = DistributionTypes.Box };
-            Requirements = new List<ProductRequirement> { new MinOSVersionRequirement { Name = "Windows XP или новее", Version = MinOSVersionRequirement.OSNamesEnum.WindowsXP } };
+            Requirements = new List<ProductRequirement> { new FreeSpaceRequirement { Megabytes = description.Size } };
+            // The product's own data (InstProduct.ini beside it) may state more: MinOSVersion=<OSNamesEnum>, FreeSpaceMB=<n>
+            string data = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "InstProduct.ini");
+            foreach (string line in File.Exists(data) ? File.ReadAllLines(data) : new string[0])
+            {
+                string[] pair = line.Split('=');
+                if (pair[0] == "MinOSVersion")
+                    Requirements.Add(new MinOSVersionRequirement { Version = (MinOSVersionRequirement.OSNamesEnum)Enum.Parse(typeof(MinOSVersionRequirement.OSNamesEnum), pair[1]) });
+                if (pair[0] == "FreeSpaceMB")
+                    Requirements.Add(new FreeSpaceRequirement { Megabytes = long.Parse(pair[1]) });
+            }
             ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "readme.txt" } };
             Licenses = new List<ILicense>();
             UninstallIsDeleteFromProgramFiles = true;
+            AddCustomParam("RunAfterInstall", "1");
         }
 
         public ProductDescription ProductDescription { get { return description; } }
@@ -109,7 +120,7 @@ namespace SampleProduct
                     using (Stream output = File.Create(target))
                         source.CopyTo(output);
                     written.Add(target);
-                    System.Threading.Thread.Sleep(300);
+                    System.Threading.Thread.Sleep(1000);
                 }
 
                 Directory.CreateDirectory(DataDirectory);
@@ -136,6 +147,7 @@ namespace SampleProduct
                         itemsKey.SetValue(null, itemsFile);
                 }
                 Link(dir);
+                ProductShortcuts[0].Target = Path.Combine(dir, "readme.txt");
                 Processor.InstallProcessDone(true);
             }
             catch (Exception ex)
@@ -165,6 +177,18 @@ namespace SampleProduct
                 Logger.Write("Sample product uninstall failed: " + ex.Message, Logger.MessageStatus.Error);
                 Processor.InstallProcessDone(false);
             }
+        }
+    }
+
+    /// <summary>The sample product's own requirement: free space in the temp folder's file system.</summary>
+    public class FreeSpaceRequirement : ProductRequirement
+    {
+        public long Megabytes { get; set; }
+
+        public override void Define()
+        {
+            Name = string.Format("Свободное место на диске: {0} МБ", Megabytes);
+            IsAvailable = new DriveInfo(Path.GetTempPath()).AvailableFreeSpace / (1024 * 1024) >= Megabytes;
         }
     }
 }

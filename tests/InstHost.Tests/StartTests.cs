@@ -23,7 +23,7 @@ namespace InstHost.Tests
         {
             Button button = FindButton(root, text);
             Assert.True(button != null && button.Enabled, text + " is not enabled");
-            button.PerformClick();
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
         }
 
         private static Button FindButton(Control root, string text)

@@ -11,17 +11,37 @@ namespace InstHost.Tests
     /// <summary>Runs forms of the program on a UI thread, answers its message boxes, and starts the program as a process.</summary>
     internal static class Ui
     {
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> Bodies = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        /// <summary>Runs body on the one UI thread of the tests (Mono's WinForms keeps state per process, so all forms share a thread).</summary>
         public static void Run(Action body)
         {
+            lock (Bodies)
+            {
+                if (uiThread == null)
+                {
+                    uiThread = new Thread(() => { foreach (Action next in Bodies.GetConsumingEnumerable()) next(); }) { IsBackground = true };
+                    uiThread.SetApartmentState(ApartmentState.STA);
+                    uiThread.Start();
+                }
+            }
             Exception error = null;
-            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromMinutes(3)))
+            var done = new ManualResetEvent(false);
+            Bodies.Add(() =>
+            {
+                try { body(); } catch (Exception e) { error = e; }
+                foreach (System.Windows.Forms.Timer timer in Timers) timer.Dispose();
+                Timers.Clear();
+                done.Set();
+            });
+            if (!done.WaitOne(TimeSpan.FromMinutes(3)))
                 throw new TimeoutException("UI test did not end");
             if (error != null)
                 throw new Exception("UI test failed", error);
         }
+
+        private static Thread uiThread;
+        private static readonly List<System.Windows.Forms.Timer> Timers = new List<System.Windows.Forms.Timer>();
 
         public static bool Pump(Func<bool> until, int milliseconds = 30000)
         {
@@ -51,6 +71,7 @@ namespace InstHost.Tests
                 }
             };
             timer.Start();
+            Timers.Add(timer);
             return texts;
         }
 

@@ -40,7 +40,7 @@ namespace InstHost
         {
             requirementsWarningWizardPage.AllowBack = true;
             requirementsWarningWizardPage.AllowNext = !potentiallyInstalledProductsControl.SystemPassed;
-            if (potentiallyInstalledProductsControl.SystemPassed)
+            if (!potentiallyInstalledProductsControl.SystemPassed)
                 return;
 
             wizardControl1.SelectedPage = HasProductsWithRequirements() ? choosePathWizardPage : PrepareMainInstruction();

@@ -109,7 +109,7 @@ namespace InstHost
                 if (e.PrevPage == choosePathWizardPage && e.Direction == Direction.Forward)
                 {
                     selInstallDir = (string)choosePathControl.Path;
-                    if (selInstallDir.Length >= 3 && selInstallDir[1] == ':' && !r.IsMatch(selInstallDir))
+                    if (selInstallDir.Length >= 3 && Path.IsPathRooted(selInstallDir) && !r.IsMatch(selInstallDir))
                     {
                         try
                         {
@@ -174,6 +174,21 @@ namespace InstHost
                     e.Page = __currentInstruction.GetCustomParam(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11868)) == "1" ? GoToRunAfterInstall() : GoToFinalPage();
                     if (Program.TestSystem)
                         ((SupportLib.Services.InstallerService) SupportLib.Services.InstallerService.Instance).ExecutedCommand = InstallerServiceCommand.None;
+                }
+
+                if (e.PrevPage == runAfterWizardPage && e.Direction == Direction.Forward)
+                {
+                    string runAfterPath = runAfterControl.RunAfterProcessPath();
+                    try
+                    {
+                        if (runAfterPath != null)
+                            System.Diagnostics.Process.Start(runAfterPath);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Write("Run after install failed: " + runAfterPath + " " + ex.Message, Logger.MessageStatus.Error);
+                    }
+                    e.Page = GoToFinalPage();
                 }
             }
 
