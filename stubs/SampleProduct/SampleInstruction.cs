@@ -33,8 +33,8 @@ namespace SampleProduct
             Status = ProductInstructionStatusEnum.None;
             ProductToInstall = new ProductToInstall { DistributionType = DistributionTypes.Box };
             Requirements = new List<ProductRequirement> { new FreeSpaceRequirement { Megabytes = description.Size } };
-            // The product's own data (InstProduct.ini beside it) may state more: MinOSVersion=<OSNamesEnum>, FreeSpaceMB=<n>
-            string data = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "InstProduct.ini");
+            // The product's own data (InstProduct.ini beside it) may state more: MinOSVersion=<OSNamesEnum>, FreeSpaceMB=<n>, NeedReboot=1
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
             foreach (string line in File.Exists(data) ? File.ReadAllLines(data) : new string[0])
             {
                 string[] pair = line.Split('=');
@@ -42,6 +42,8 @@ namespace SampleProduct
                     Requirements.Add(new MinOSVersionRequirement { Version = (MinOSVersionRequirement.OSNamesEnum)Enum.Parse(typeof(MinOSVersionRequirement.OSNamesEnum), pair[1]) });
                 if (pair[0] == "FreeSpaceMB")
                     Requirements.Add(new FreeSpaceRequirement { Megabytes = long.Parse(pair[1]) });
+                if (pair[0] == "NeedReboot" && pair[1] == "1")
+                    Requirements.Add(new PendingRebootRequirement());
             }
             ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "readme.txt" } };
             Licenses = new List<ILicense>();
@@ -189,6 +191,19 @@ namespace SampleProduct
         {
             Name = string.Format("Свободное место на диске: {0} МБ", Megabytes);
             IsAvailable = new DriveInfo(Path.GetTempPath()).AvailableFreeSpace / (1024 * 1024) >= Megabytes;
+        }
+    }
+
+    /// <summary>The sample product's own requirement: the system must be restarted before the product runs.</summary>
+    public class PendingRebootRequirement : ProductRequirement
+    {
+        public override void Define()
+        {
+            Name = "Перезагрузка системы";
+            WarningText = "Для завершения настройки системы требуется перезагрузка";
+            IsAvailable = true;
+            IsWarning = true;
+            NeedReboot = true;
         }
     }
 }
