@@ -1,6 +1,7 @@
 namespace InstHost
 {
 	using System;
+	using System.Linq;
 	using System.Collections.Generic;
 	using System.Threading;
 	using InstInterface;
@@ -221,6 +222,13 @@ namespace InstHost
 			this.ProductType = image.ProductType;
 			this.LogFileName = Logger.LogFileName;
 
+			if (type == InstType.Uninstall && !instructions.Any(IsInstalled))
+			{
+				Logger.Write("Nothing to uninstall: " + this.PackageName + " is not installed", Logger.MessageStatus.Warning);
+				this.Finish(callback, InstallerStateEnum.CantStart);
+				return false;
+			}
+
 			List<IProductInstallInstruction> list = new List<IProductInstallInstruction>(instructions);
 			ManualResetEvent done = new ManualResetEvent(false);
 			this.mrThread = done;
@@ -263,6 +271,23 @@ namespace InstHost
 			return true;
 		}
 
+		/// <summary>
+		/// Продукт инструкции зарегистрирован как установленный.
+		/// </summary>
+		private static bool IsInstalled(IProductInstallInstruction instruction)
+		{
+			ProductDescription installed;
+			List<ProductDescription> others;
+			ProductDescription product = instruction.ProductDescription;
+			global::SupportLib.Utils.CheckProductRegistration(product.ShortName, product.Checksum, product.Name, product.Version, out installed, out others);
+			return installed.InstallDir != null;
+		}
+
+		/// <summary>
+		/// Итог последней проверки (Initialize).
+		/// </summary>
+		public InstallerStateEnum State { get; private set; }
+
 		private void ReportText(string text)
 		{
 			if (this.InvokeRequired)
@@ -280,6 +305,7 @@ namespace InstHost
 				this.Invoke(new MethodInvoker(() => this.Finish(callback, state)));
 				return;
 			}
+			this.State = state;
 			if (callback != null)
 			{
 				callback(state);

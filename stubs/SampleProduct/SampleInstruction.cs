@@ -161,24 +161,16 @@ namespace SampleProduct
             }
         }
 
+        /// <summary>Removes the product; the wizard learns the result from its installed-software check.</summary>
         public void Uninstall()
         {
-            try
-            {
-                string dir = description.InstallDir;
-                Processor.ReportProgress("Удаление " + dir, 30);
-                if (UninstallIsDeleteFromProgramFiles && dir != null && Directory.Exists(dir))
-                    Directory.Delete(dir, true);
-                if (UninstallIsDeleteFromAppData && Directory.Exists(DataDirectory))
-                    Directory.Delete(DataDirectory, true);
-                Registry.CurrentUser.DeleteSubKeyTree(string.Format(@"Software\{0}", description.ShortName), false);
-                Processor.InstallProcessDone(true);
-            }
-            catch (Exception ex)
-            {
-                Logger.Write("Sample product uninstall failed: " + ex.Message, Logger.MessageStatus.Error);
-                Processor.InstallProcessDone(false);
-            }
+            string dir = description.InstallDir;
+            Processor.ReportProgress("Удаление " + dir, 30);
+            if (UninstallIsDeleteFromProgramFiles && dir != null && Directory.Exists(dir))
+                Directory.Delete(dir, true);
+            if (UninstallIsDeleteFromAppData && Directory.Exists(DataDirectory))
+                Directory.Delete(DataDirectory, true);
+            Registry.CurrentUser.DeleteSubKeyTree(string.Format(@"Software\{0}", description.ShortName), false);
         }
     }
 

@@ -57,7 +57,12 @@ namespace InstHost.Tests
             return form;
         }
 
-        private void InstallThroughWizard()
+        internal void InstallThroughWizard()
+        {
+            InstallThroughWizard(folder);
+        }
+
+        internal static void InstallThroughWizard(string folder)
         {
             InstallerWizardForm form = OpenPathPage();
             Ui.Field<ChoosePathControl>(form, "choosePathControl").Path = folder;

@@ -139,7 +139,7 @@ namespace InstHost
 
                 string dotNetDir = Path.Combine(Path.GetTempPath(), @"DOTNET386");
 
-                if (!string.Equals(currentPath.TrimEnd('\\'), dotNetDir.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals(currentPath.TrimEnd('\\', '/'), dotNetDir.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase))
                 {
                     #region Запуск удаления из временной директории
                     try

@@ -17,7 +17,7 @@ namespace InstHost
 			_productInstallInstructions = new List<IProductInstallInstruction>(realInstructions);
 			_productInstallInstructions.AddRange(imageInstructions);
 			int index = 0;
-			bool dataAgreed = false;
+			bool dataAgreed = uninstalDetailsControl.AppData;
 			uninstalDetailsControl.IsWarning = false;
 			uninstalDetailsControl.WarningMessage = this.isCloudWin ? InstallerService.Instance.UninstallWarningForCloud() : string.Empty;
 			uninstalDetailsControl.AppData = false;
@@ -27,17 +27,15 @@ namespace InstHost
 				SetUninstallInstructions();
 			};
 
-			wizardControl1.SelectedPageIndex = index + 1;
-
 			SetProgress(1, "Prepare For Instalation Process");
 			if (!initFunction())
 				return;
 
 			SetProgress(25, "Checking System");
 			bool initRes = false;
-			initRes = testInstalledSoftwareControl.Initialize(instructions,
+			initRes = testInstalledSoftwareControl.Initialize(_productInstallInstructions,
 				new IProductInstallInstruction[] 
-				{ this.instructions.Find(s => s.ProductDescription.ProductType == ProductTypeEnum.Data), },
+				{ _productInstallInstructions.Find(s => s.ProductDescription.ProductType == ProductTypeEnum.Data), },
                 InstType.Uninstall, delegate(SupportLib.Services.InstallerStateEnum state)
 				{
                     if (state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully)
@@ -229,9 +227,9 @@ namespace InstHost
 
 		private void InitializeInstallingProductInstructions(IList<IProductInstallInstruction> instructions, Func<bool> initFunction)
 		{
-            this.instructions = new List<IProductInstallInstruction>(instructions);
+            _productInstallInstructions = new List<IProductInstallInstruction>(instructions);
             bool isData = __currentInstruction.ProductType == InstallerService.DataProductType;
-            bool isFull = this.instructions.Find(p => p.Status == ProductInstructionStatusEnum.Updated) == null;
+            bool isFull = _productInstallInstructions.Find(p => p.Status == ProductInstructionStatusEnum.Updated) == null;
             if (isFull && isData)
             {
                 string deleteResult = DataManager.CleanData(filesOperationsControl1);
@@ -263,7 +261,7 @@ namespace InstHost
             testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(_testInstalledSoftwareControl_UpdateText);
             bool initRes = testInstalledSoftwareControl.Initialize(instructions,
                 new IProductInstallInstruction[] 
-				{ new DataTypeComparer().GetHighestType(this.instructions), }, 
+				{ new DataTypeComparer().GetHighestType(_productInstallInstructions), }, 
                 InstType.InstallProduct,
                 delegate(SupportLib.Services.InstallerStateEnum state)
                 {

@@ -149,7 +149,7 @@ namespace InstHost
             SetPageVisible(testingWizardPage, false);
 
             testInstalledSoftwareControl.TestButtonClicked += new EventHandler(WatingForTestThreading);
-            testInstalledSoftwareControl.TestFinished += new EventHandler(OnGoToFinalPageClick);
+            testInstalledSoftwareControl.TestFinished += new EventHandler(TestInstalledControl_TestFinished);
             termsOfServicesControl1.IsAgreeChanged += new EventHandler(termsControl_IsAgreeChanged);
 
             SetAllowCancel(doneWizardPage, false);
@@ -317,7 +317,6 @@ namespace InstHost
         private bool __requirementsOutdated;
         private Thread __testThread;
         private List<IProductInstallInstruction> _productInstallInstructions;
-        private List<IProductInstallInstruction> instructions;
         private bool isCloudWin = false;
 
         private string PackageName { get; set; }
@@ -370,18 +369,19 @@ namespace InstHost
         /// </summary>
         private WizardPage StartInstallationPage()
         {
-            Logger.Write("Starting installation of " + __currentInstruction.ProductDescription.Name);
-            InstallPath = ChosenPath = choosePathControl.Path;
-            __currentInstruction.Processor = this;
-            __installRunning = true;
             IProductInstallInstruction instruction = __currentInstruction;
-            new Thread(delegate()
+            instruction.Processor = this;
+            DataManager.DataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), instruction.ProductDescription.ShortName);
+            if (AppSettings.Instance.Uninstall)
             {
-                if (AppSettings.Instance.Uninstall)
-                    instruction.Uninstall();
-                else
-                    instruction.Install();
-            }).Start();
+                InitializeUninstallInstructions(new[] { instruction }, new IProductInstallInstruction[0], () => true);
+                return installWizardPage;
+            }
+
+            Logger.Write("Starting installation of " + instruction.ProductDescription.Name);
+            InstallPath = ChosenPath = choosePathControl.Path;
+            __installRunning = true;
+            new Thread(instruction.Install).Start();
             return installWizardPage;
         }
 
@@ -392,6 +392,14 @@ namespace InstHost
         {
             foreach (IProductInstallInstruction instruction in _productInstallInstructions)
                 instruction.UninstallIsDeleteFromAppData = uninstalDetailsControl.AppData;
+        }
+
+        /// <summary>
+        /// Проверка и обработка установленных продуктов (TestInstalledSoftwareControl.Initialize) завершена.
+        /// </summary>
+        private void TestInstalledControl_TestFinished(object sender, EventArgs e)
+        {
+            _filesOperationsControl_InstallerStateChanged(testInstalledSoftwareControl.State, InstallerService.Instance.ExecutedCommand, mainSupportControl1);
         }
 
         /// <summary>
