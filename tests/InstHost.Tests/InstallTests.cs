@@ -72,6 +72,8 @@ namespace InstHost.Tests
             StartTests.Click(form, "Next >");
             Assert.True(WaitForPage(form, "runAfterWizardPage"));
             StartTests.Click(form, "Next >");
+            Assert.True(WaitForPage(form, "testingWizardPage"));
+            StartTests.Click(form, "&Skip");
             Assert.True(WaitForPage(form, "doneWizardPage"));
             Assert.Equal("Sample Product", Ui.Field<FinalReportControl>(form, "finalReportControl").ProductsInstalled.Single().ProductDescription.Name);
             StartTests.Click(form, "Finish");

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using SupportLib.Services;
 
 namespace InstHost
 {
@@ -16,6 +17,27 @@ namespace InstHost
         public ChoosePathControl()
         {
             InitializeComponent();
+
+            InstallerService.OnCommand += OnServiceCommand;
+        }
+
+        /// <summary>
+        /// Команда службы установщика InsertPath: папка установки из аргумента команды.
+        /// </summary>
+        private void OnServiceCommand(object sender, ServiceCommandArgs e)
+        {
+            if (e.Command != InstallerServiceCommand.InsertPath)
+                return;
+
+            try
+            {
+                Invoke(new MethodInvoker(() => Path = e.Argument));
+                InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
+            }
+            catch (Exception ex)
+            {
+                InstInterface.Logger.WriteE("Command execution error.\r\n" + ex);
+            }
         }
 
         /// <summary>

@@ -37,6 +37,7 @@ namespace SupportLib.Services
         /// При закрытии приложения закрыть и службу.
         /// </summary>
         private static bool mustDie;
+        private static IntPtr pipeHandle;
 
         /// <summary>
         /// Активный экземпляр службы.
@@ -154,6 +155,8 @@ namespace SupportLib.Services
         public void Close()
         {
             mustDie = true;
+            if (pipeHandle != IntPtr.Zero)
+                CloseHandle(pipeHandle);
         }
 
         /// <summary>
@@ -168,9 +171,10 @@ namespace SupportLib.Services
                 byte[] buffer = new byte[1024];
                 IntPtr hFile = CreateNamedPipe(pipeFile, PIPE_ACCESS_DUPLEX, 0, 1, BUFFER_COUNT,
                                                BUFFER_COUNT, 0, IntPtr.Zero);
+                pipeHandle = hFile;
                 mustDie = false;
 
-                while (hFile != IntPtr.Zero || !mustDie)
+                while (!mustDie)
                 {
                     // Ожидаем входящих соединений.
                     if (!ConnectNamedPipe(hFile, IntPtr.Zero))
@@ -318,6 +322,9 @@ namespace SupportLib.Services
         }
 
         #region Win32 API functions
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr handle);
 
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern IntPtr CreateNamedPipe(string name, uint openMode, uint pipeMode,

@@ -171,7 +171,7 @@ namespace InstHost
                 {
                     Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11828));
                     shortcutsControl.CreateShortcuts();
-                    e.Page = __currentInstruction.GetCustomParam(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11868)) == "1" ? GoToRunAfterInstall() : GoToFinalPage();
+                    e.Page = __currentInstruction.GetCustomParam(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11868)) == "1" ? GoToRunAfterInstall() : InstallProductPage();
                     if (Program.TestSystem)
                         ((SupportLib.Services.InstallerService) SupportLib.Services.InstallerService.Instance).ExecutedCommand = InstallerServiceCommand.None;
                 }
@@ -188,7 +188,7 @@ namespace InstHost
                     {
                         Logger.Write("Run after install failed: " + runAfterPath + " " + ex.Message, Logger.MessageStatus.Error);
                     }
-                    e.Page = GoToFinalPage();
+                    e.Page = InstallProductPage();
                 }
             }
 

@@ -150,6 +150,7 @@ namespace InstHost
 
             testInstalledSoftwareControl.TestButtonClicked += new EventHandler(WatingForTestThreading);
             testInstalledSoftwareControl.TestFinished += new EventHandler(TestInstalledControl_TestFinished);
+            testInstalledSoftwareControl.SkipButtonClicked += new EventHandler(OnGoToFinalPageClick);
             termsOfServicesControl1.IsAgreeChanged += new EventHandler(termsControl_IsAgreeChanged);
 
             SetAllowCancel(doneWizardPage, false);
