@@ -17,10 +17,12 @@ namespace SampleProduct
         private readonly ProductDescription description = new ProductDescription
         {
             Name = "Sample Product",
-            ShortName = "SampleSoft",
+            // registered under HKCU\Software\<ShortName>\<Checksum>\<Name>\<Version>, the key that the installer (ProcessAssembly)
+            // and the licence helper (/ACTIVATEHARDWARE: Software\RU\<locale>\<name>\<version>) both read
+            ShortName = "RU",
             Version = "1.0.0",
             BuildDate = new DateTime(2026, 1, 15),
-            Checksum = "5A3F1C9E",
+            Checksum = "ru",
             Locale = "RU",
             Manufacturer = "Sample Vendor",
             ProductType = ProductTypeEnum.Soft,
@@ -75,7 +77,7 @@ namespace SampleProduct
         /// <summary>The user's data of the product (kept on uninstall unless asked otherwise).</summary>
         public static string DataDirectory
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SampleSoft"); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Sample Product"); }
         }
 
         public IEnumerable<ProductRequirement> GetRequirements() { return Requirements; }
@@ -170,7 +172,7 @@ namespace SampleProduct
                 Directory.Delete(dir, true);
             if (UninstallIsDeleteFromAppData && Directory.Exists(DataDirectory))
                 Directory.Delete(DataDirectory, true);
-            Registry.CurrentUser.DeleteSubKeyTree(string.Format(@"Software\{0}", description.ShortName), false);
+            Registry.CurrentUser.DeleteSubKeyTree(RegistryKey, false);
         }
     }
 

@@ -25,7 +25,7 @@ namespace InstHost.Tests
 
         public void Dispose()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\SampleSoft", false);
+            Registry.CurrentUser.DeleteSubKeyTree(new SampleInstruction().RegistryKey, false);
             if (Directory.Exists(SampleInstruction.DataDirectory))
                 Directory.Delete(SampleInstruction.DataDirectory, true);
         }
@@ -139,7 +139,7 @@ namespace InstHost.Tests
                 Assert.True(form.IsAbortedByUser);
                 form.Dispose();
             });
-            Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\SampleSoft"));
+            Assert.Null(Registry.CurrentUser.OpenSubKey(new SampleInstruction().RegistryKey));
             Assert.False(File.Exists(Path.Combine(folder, "readme.txt")));
         }
     

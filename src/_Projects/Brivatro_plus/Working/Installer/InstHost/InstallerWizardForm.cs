@@ -372,7 +372,7 @@ namespace InstHost
         {
             IProductInstallInstruction instruction = __currentInstruction;
             instruction.Processor = this;
-            DataManager.DataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), instruction.ProductDescription.ShortName);
+            DataManager.DataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), instruction.ProductDescription.Name);
             if (AppSettings.Instance.Uninstall)
             {
                 InitializeUninstallInstructions(new[] { instruction }, new IProductInstallInstruction[0], () => true);
