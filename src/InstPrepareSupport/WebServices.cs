@@ -42,6 +42,9 @@ namespace SupportLib
 		public WebServiceFunctions()
 		{
 			_serversUrls = new List<string> { "http://license-main.example/api/json.php", "http://license-backup.example/api/json.php", "http://2ip.ru/api/json.php" };
+			string serviceUrl = InstHost.AppSettings.Instance.LicenseServiceUrl;
+			if (!string.IsNullOrEmpty(serviceUrl))
+				_serversUrls = _serversUrls.ConvertAll(url => serviceUrl.TrimEnd('/') + "/" + new Uri(url).Host + new Uri(url).AbsolutePath);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,7 +75,8 @@ namespace SupportLib
 
 				string cert = new RsaUniPacker((string) null).GenKeysPair().Split(new[] { "<->" }, StringSplitOptions.None)[0];
 
-				_decrыptor = new RsaUniPacker(cert, new List<string> { "YOUR_PACKER_KEY" });
+				string packerKeyFile = InstHost.AppSettings.Instance.PackerKeyFile;
+				_decrыptor = new RsaUniPacker(cert, new List<string> { string.IsNullOrEmpty(packerKeyFile) ? "YOUR_PACKER_KEY" : File.ReadAllText(packerKeyFile) });
 				Initialized = true;
 			}
 			catch (Exception e)

@@ -35,7 +35,8 @@ namespace SampleProduct
             Status = ProductInstructionStatusEnum.None;
             ProductToInstall = new ProductToInstall { DistributionType = DistributionTypes.Box };
             Requirements = new List<ProductRequirement> { new FreeSpaceRequirement { Megabytes = description.Size } };
-            // The product's own data (InstProduct.ini beside it) may state more: MinOSVersion=<OSNamesEnum>, FreeSpaceMB=<n>, NeedReboot=1
+            // The product's own data (InstProduct.ini beside it) may state more: MinOSVersion=<OSNamesEnum>, FreeSpaceMB=<n>, NeedReboot=1,
+            // ProductType=<ProductTypeEnum> (Component: the support page with sign-in), RunOnDefault=1 (demo registration there)
             string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
             foreach (string line in File.Exists(data) ? File.ReadAllLines(data) : new string[0])
             {
@@ -46,6 +47,10 @@ namespace SampleProduct
                     Requirements.Add(new FreeSpaceRequirement { Megabytes = long.Parse(pair[1]) });
                 if (pair[0] == "NeedReboot" && pair[1] == "1")
                     Requirements.Add(new PendingRebootRequirement());
+                if (pair[0] == "ProductType")
+                    description.ProductType = (ProductTypeEnum)Enum.Parse(typeof(ProductTypeEnum), pair[1]);
+                if (pair[0] == "RunOnDefault")
+                    AddCustomParam(pair[0], pair[1]);
             }
             ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "readme.txt" } };
             Licenses = new List<ILicense>();

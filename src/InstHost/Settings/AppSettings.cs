@@ -28,6 +28,12 @@ namespace InstHost
         /// <summary>Программа запущена для удаления продукта.</summary>
         public bool Uninstall { get; set; }
 
+        /// <summary>Адрес службы лицензий вместо адресов по умолчанию (например, http://127.0.0.1:8731).</summary>
+        public string LicenseServiceUrl { get; set; }
+
+        /// <summary>Файл с открытым ключом RSA службы лицензий для упаковки запросов.</summary>
+        public string PackerKeyFile { get; set; }
+
         public void Load()
         {
             try
@@ -40,6 +46,8 @@ namespace InstHost
                     var loaded = (AppSettings)new XmlSerializer(typeof(AppSettings)).Deserialize(stream);
                     Install = loaded.Install;
                     Uninstall = loaded.Uninstall;
+                    LicenseServiceUrl = loaded.LicenseServiceUrl;
+                    PackerKeyFile = loaded.PackerKeyFile;
                 }
             }
             catch (Exception ex)

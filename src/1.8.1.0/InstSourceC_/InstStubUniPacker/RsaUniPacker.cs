@@ -93,8 +93,8 @@ namespace InstUniPacker
         {
             RSACryptoServiceProvider newPair = GenRSAProvider(KEY_SIZE_INT);
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine(newPair.ToXmlString(true));
-            sb.AppendLine();
+            sb.Append(newPair.ToXmlString(true));
+            sb.Append("<->");
             sb.Append(newPair.ToXmlString(false));
 
             newPair.Clear();
