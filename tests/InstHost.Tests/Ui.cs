@@ -63,10 +63,10 @@ namespace InstHost.Tests
             {
                 foreach (Form form in new List<Form>(GetOpenForms()))
                 {
-                    if (form.GetType().Name != "MessageBoxForm" || !form.Visible)
+                    if (form.GetType().Name != "MessageBoxForm" && !(form is SupportLib.InfoMessage) || !form.Visible)
                         continue;
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                    texts.Add(form is SupportLib.InfoMessage ? (string)form.GetType().GetProperty("Message", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form) : text != null ? (string)text.GetValue(form) : form.Text);
                     form.DialogResult = answers[Math.Min(texts.Count - 1, answers.Length - 1)];
                 }
             };
