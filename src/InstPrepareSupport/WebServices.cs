@@ -300,12 +300,13 @@ namespace SupportLib
 
 			try
 			{
-				var httpResponse = (HttpWebResponse) request.GetResponse();
+				using (var httpResponse = (HttpWebResponse) request.GetResponse())
+				{
+					TraceRequest($"{httpResponse.StatusCode}");
 
-				TraceRequest($"{httpResponse.StatusCode}");
-
-				var answ = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
-				return answ;
+					var answ = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+					return answ;
+				}
 			}
 			catch (WebException ex)
 			{
