@@ -14,7 +14,15 @@ namespace InstHost
 
         public static AppSettings Instance
         {
-            get { return _instance ?? (_instance = new AppSettings()); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new AppSettings();
+                    _instance.Load();
+                }
+                return _instance;
+            }
         }
 
         public static string FileName
