@@ -133,14 +133,14 @@ namespace SupportLib
 					ServersPings.Add(host, ts);
 				}
 
-				if (ServersPings[@"http://license-main.example/api/json.php"] != long.MaxValue)
+				if (ServersPings[_serversUrls[0]] != long.MaxValue)
 				{
 					// Если пингуется первый url - второй больше не используем (в нашей логике).
-					ServersPings.Remove(@"http://license-backup.example/api/json.php");
+					ServersPings.Remove(_serversUrls[1]);
 				}
 				else
 				{
-					Logger.Write(string.Format("Сервер {0} не отвечает на пинг", @"http://license-main.example/api/json.php"));
+					Logger.Write(string.Format("Сервер {0} не отвечает на пинг", _serversUrls[0]));
 				}
 
 				var minKeyValuePair = new KeyValuePair<string, long>("", long.MaxValue);
