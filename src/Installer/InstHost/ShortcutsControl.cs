@@ -56,7 +56,7 @@ namespace InstHost
         public void CreateShortcuts()
         {
             string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            bool unix = Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX;
+            bool unix = SupportLib.Utils.IsUnixPlatform(SupportLib.Utils.CurrentPlatform());
             foreach (CheckedListBoxItem item in shortcutsList.CheckedItems)
             {
                 ProductShortcut shortcut = (ProductShortcut)item.Value;
