@@ -52,7 +52,7 @@ namespace SampleProduct
                 if (pair[0] == "RunOnDefault")
                     AddCustomParam(pair[0], pair[1]);
             }
-            ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "readme.txt" } };
+            ProductShortcuts = new List<ProductShortcut> { new ProductShortcut { Name = description.Name, Target = "sample.sh" } };
             Licenses = new List<ILicense>();
             UninstallIsDeleteFromProgramFiles = true;
             AddCustomParam("RunAfterInstall", "1");
@@ -98,7 +98,7 @@ namespace SampleProduct
         public object GetRunAfterProcess()
         {
             return description.InstallDir == null ? null
-                : new RunAfterProcessDesc { Name = "Открыть readme.txt", Checked = true, Path = Path.Combine(description.InstallDir, "readme.txt") };
+                : new RunAfterProcessDesc { Name = "Запустить sample.sh", Checked = true, Path = Path.Combine(description.InstallDir, "sample.sh") };
         }
 
         public object GetInstallOnAnotherProductRunInstruction() { return GetRunAfterProcess(); }
@@ -128,6 +128,8 @@ namespace SampleProduct
                     using (Stream source = assembly.GetManifestResourceStream(names[i]))
                     using (Stream output = File.Create(target))
                         source.CopyTo(output);
+                    if (target.EndsWith(".sh") && Environment.OSVersion.Platform == PlatformID.Unix)
+                        chmod(target, Convert.ToUInt32("755", 8)); // the program keeps its run bit
                     written.Add(target);
                     System.Threading.Thread.Sleep(1000);
                 }
@@ -156,7 +158,7 @@ namespace SampleProduct
                         itemsKey.SetValue(null, itemsFile);
                 }
                 Link(dir);
-                ProductShortcuts[0].Target = Path.Combine(dir, "readme.txt");
+                ProductShortcuts[0].Target = Path.Combine(dir, "sample.sh");
                 Processor.InstallProcessDone(true);
             }
             catch (Exception ex)
@@ -167,6 +169,9 @@ namespace SampleProduct
                 Processor.InstallProcessDone(false);
             }
         }
+
+        [System.Runtime.InteropServices.DllImport("libc", SetLastError = true)]
+        private static extern int chmod(string path, uint mode);
 
         /// <summary>Removes the product; the wizard learns the result from its installed-software check.</summary>
         public void Uninstall()

@@ -90,6 +90,11 @@ namespace InstHost.Tests
             });
             Assert.True(File.Exists(Path.Combine(folder, "readme.txt")));
             Assert.True(File.Exists(Path.Combine(folder, "sample.cfg")));
+            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            Assert.Contains("Exec=\"" + Path.Combine(folder, "sample.sh") + "\"", File.ReadAllText(Path.Combine(desktop, "Sample Product.desktop")));
+            // the run-after page started the ticked program, which leaves its line beside itself
+            string trace = Path.Combine(folder, "started.log");
+            Assert.True(Ui.Pump(() => File.Exists(trace) && File.ReadAllLines(trace).Length == 1, 10000));
         }
 
         [Fact]
