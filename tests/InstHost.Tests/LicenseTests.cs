@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SupportLib;
@@ -36,6 +37,7 @@ namespace InstHost.Tests
     public class LicenseTests : IClassFixture<LicenseServerFixture>, IDisposable
     {
         private const int Port = LicenseServerFixture.Port;
+        private static readonly string ProductData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
         private readonly string keyFile;
 
         public LicenseTests(LicenseServerFixture server)
@@ -45,6 +47,7 @@ namespace InstHost.Tests
 
         public void Dispose()
         {
+            File.Delete(ProductData);
             AppSettings.Instance.LicenseServiceUrl = null;
             AppSettings.Instance.PackerKeyFile = null;
         }
@@ -74,23 +77,54 @@ namespace InstHost.Tests
             Assert.Equal("Wrong username or password", Utils.ToMessage(error));
         }
 
-        [Fact]
-        public void DemoRegistration_IsRefused_AndSkipRegistersAGeneratedDemoLogin()
+        /// <summary>
+        /// Goes as a user does to the Support page of a component product with demo registration (RunOnDefault=1);
+        /// returns the demo form that the page shows, put there (like every page the support control shows) by the UI thread.
+        /// </summary>
+        private DemoAuthorizationControl OpenDemoForm(out InstallerWizardForm form)
         {
             Connect("http://127.0.0.1:" + Port);
-            string userId, hiddenLogin;
-            ErrCode error;
-            UserAreaFunctions.Instance.RegisterDemoUser("user@example.com", "ru-ru", "hash", out userId, out hiddenLogin, out error);
-            Assert.Equal(ErrCode.UserAlreadyExists, error);
+            File.WriteAllText(ProductData, "ProductType=Component\nRunOnDefault=1");
+            form = InstallTests.OpenPathPage();
+            var support = Ui.Field<MainSupportControl>(form, "mainSupportControl1");
+            var panel = Ui.Field<Control>(support, "integrationPanel");
+            var shownBy = new List<Thread>();
+            panel.ControlAdded += delegate { shownBy.Add(Thread.CurrentThread); };
+            Ui.Field<ChoosePathControl>(form, "choosePathControl").Path = Path.Combine(Path.GetTempPath(), "insthost-demo-" + Guid.NewGuid().ToString("N"));
+            StartTests.Click(form, "Next >");
+            Assert.True(InstallTests.WaitForPage(form, "supportWizardPage"));
+            Assert.True(Ui.Pump(() => support.GetCurrentUserControl() is DemoAuthorizationControl));
+            Assert.Equal(new[] { Thread.CurrentThread }, shownBy);
+            return (DemoAuthorizationControl)support.GetCurrentUserControl();
+        }
 
+        private static void ClickLink(DemoAuthorizationControl demo, string name)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Ui.Field<LinkLabel>(demo, name), new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void DemoRegistration_OnTheSupportPage_IsRefused_ForTheGeneratedLoginAndTheTypedOne()
+        {
             Ui.Run(() =>
             {
-                var demo = new DemoAuthorizationControl();
-                bool authorized = false;
-                demo.ClickAuthorize = () => authorized = true;
-                typeof(DemoAuthorizationControl).GetMethod("lbSkipAuthorization_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, new object[] { null, EventArgs.Empty });
-                Assert.True(authorized);
+                List<string> messages = Ui.AnswerMessageBoxes(DialogResult.OK);
+                InstallerWizardForm form;
+                DemoAuthorizationControl demo = OpenDemoForm(out form);
+                ClickLink(demo, "lbSkipAuthorization");
+                Assert.True(Ui.Pump(() => messages.Count == 1));
+                Assert.Equal("Такой пользователь уже зарегистрирован. Введите пароль.", messages[0]);
+                Assert.True(demo.IsLoginMode);
                 Assert.Matches(new Regex(@"^user\d+@demo\.example$"), Ui.Field<TextEdit>(demo, "tbEmail").Text);
+
+                ClickLink(demo, "lbRegister");
+                Ui.Field<TextEdit>(demo, "tbEmail").Text = "new.user@example.org";
+                StartTests.Click(form, "Continue");
+                Assert.True(Ui.Pump(() => messages.Count == 2));
+                Assert.Equal(messages[0], messages[1]);
+                Assert.Equal("new.user@example.org", Ui.Field<TextEdit>(demo, "tbEmail").Text);
+                form.Hide();
+                form.Dispose();
             });
         }
 
@@ -100,17 +134,18 @@ namespace InstHost.Tests
             Ui.Run(() =>
             {
                 List<string> messages = Ui.AnswerMessageBoxes(DialogResult.OK);
-                var demo = new DemoAuthorizationControl();
-                bool authorized = false;
-                demo.ClickAuthorize = () => authorized = true;
-                foreach (string email in new[] { "", "пользователь@почта.рф" })
+                InstallerWizardForm form;
+                DemoAuthorizationControl demo = OpenDemoForm(out form);
+                foreach (string email in new[] { "", "иван@пример.рф" })
                 {
                     Ui.Field<TextEdit>(demo, "tbEmail").Text = email;
-                    typeof(DemoAuthorizationControl).GetMethod("btAuthorize_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, new object[] { null, EventArgs.Empty });
+                    StartTests.Click(form, "Continue");
                 }
-                Assert.False(authorized);
                 Assert.Equal(2, messages.Count);
                 Assert.All(messages, m => Assert.Equal("Invalid e-mail address. Cyrillic characters and spaces are not allowed.", m));
+                Assert.Same(demo, Ui.Field<MainSupportControl>(form, "mainSupportControl1").GetCurrentUserControl());
+                form.Hide();
+                form.Dispose();
             });
         }
 

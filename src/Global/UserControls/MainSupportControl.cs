@@ -166,6 +166,8 @@ namespace SupportLib
         {
             CurrentProduct = product;
             this.isDemoWithLicense = isDemoWithLicense;
+            if (!IsHandleCreated)
+                CreateHandle(); // the thread's Invoke runs on the thread that made the handle: this one, not the thread itself
             new System.Threading.Thread(setUserInformation).Start();
         }
 
