@@ -43,12 +43,21 @@ namespace InstHost.Tests
             Assert.Contains(text, Ui.Log(program));
         }
 
-        /// <summary>Starts the program with /TESTSYSTEM and waits until its wizard has loaded the product.</summary>
+        /// <summary>Starts the program with /TESTSYSTEM and waits until its wizard shows the welcome page.</summary>
         private Process StartTestSystem()
         {
             Process program = Ui.StartProgram(folder, "/TESTSYSTEM");
             WaitForLog(folder, "Checking if Sample Product");
-            System.Threading.Thread.Sleep(3000);
+            var search = new ProcessStartInfo("xdotool", "search --onlyvisible --name \"Welcome to Setup\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            for (int i = 0; i < 60; i++)
+                using (Process window = Process.Start(search))
+                {
+                    window.StandardOutput.ReadToEnd();
+                    window.WaitForExit();
+                    if (window.ExitCode == 0)
+                        break;
+                    System.Threading.Thread.Sleep(500);
+                }
             return program;
         }
 
