@@ -37,7 +37,6 @@ namespace InstHost.Tests
     public class LicenseTests : IClassFixture<LicenseServerFixture>, IDisposable
     {
         private const int Port = LicenseServerFixture.Port;
-        private static readonly string ProductData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
         private readonly string keyFile;
 
         public LicenseTests(LicenseServerFixture server)
@@ -47,7 +46,7 @@ namespace InstHost.Tests
 
         public void Dispose()
         {
-            File.Delete(ProductData);
+            File.Delete(RequirementsTests.ProductData);
             AppSettings.Instance.LicenseServiceUrl = null;
             AppSettings.Instance.PackerKeyFile = null;
         }
@@ -84,7 +83,7 @@ namespace InstHost.Tests
         private DemoAuthorizationControl OpenDemoForm(out InstallerWizardForm form)
         {
             Connect("http://127.0.0.1:" + Port);
-            File.WriteAllText(ProductData, "ProductType=Component\nRunOnDefault=1");
+            File.WriteAllText(RequirementsTests.ProductData, "ProductType=Component\nRunOnDefault=1");
             form = InstallTests.OpenPathPage();
             var support = Ui.Field<MainSupportControl>(form, "mainSupportControl1");
             var panel = Ui.Field<Control>(support, "integrationPanel");

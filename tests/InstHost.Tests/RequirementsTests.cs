@@ -13,7 +13,7 @@ namespace InstHost.Tests
     /// <summary>The requirements page, the restart it offers, and Program.ExtremeRun's repeated-start check.</summary>
     public class RequirementsTests : IDisposable
     {
-        private static readonly string ProductData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
+        internal static readonly string ProductData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstProduct.ini");
 
         public void Dispose()
         {

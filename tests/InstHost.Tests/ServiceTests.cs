@@ -48,16 +48,8 @@ namespace InstHost.Tests
         {
             Process program = Ui.StartProgram(folder, "/TESTSYSTEM");
             WaitForLog(folder, "Checking if Sample Product");
-            var search = new ProcessStartInfo("xdotool", "search --onlyvisible --name \"Welcome to Setup\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            for (int i = 0; i < 60; i++)
-                using (Process window = Process.Start(search))
-                {
-                    window.StandardOutput.ReadToEnd();
-                    window.WaitForExit();
-                    if (window.ExitCode == 0)
-                        break;
-                    System.Threading.Thread.Sleep(500);
-                }
+            for (int i = 0; i < 60 && Ui.Xdotool("search --onlyvisible --name \"Welcome to Setup\"") != 0; i++)
+                System.Threading.Thread.Sleep(500);
             return program;
         }
 

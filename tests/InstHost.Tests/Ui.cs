@@ -110,11 +110,21 @@ namespace InstHost.Tests
             return File.Exists(file) ? File.ReadAllText(file) : "";
         }
 
+        /// <summary>Runs xdotool with the arguments on the tests' display; returns its exit code.</summary>
+        public static int Xdotool(string arguments)
+        {
+            using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                xdotool.StandardOutput.ReadToEnd();
+                xdotool.WaitForExit();
+                return xdotool.ExitCode;
+            }
+        }
+
         /// <summary>Presses Return in the window that has the focus (xdotool), as a user answers a message box.</summary>
         public static void PressReturn()
         {
-            using (Process key = Process.Start(new ProcessStartInfo("xdotool", "key Return") { UseShellExecute = false }))
-                key.WaitForExit();
+            Xdotool("key Return");
         }
     }
 }
