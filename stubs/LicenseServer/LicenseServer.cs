@@ -166,7 +166,8 @@ namespace LicenseServer
                 note = "token not packed for this server's key: " + (result.DecytionException != null ? result.DecytionException.Message : "?");
                 return data.Length >= 512 ? packer : null;
             }
-            note = result.IsSigned ? "token unpacked, signed" : "token unpacked, NOT signed";
+            // The program's key is new at each start, so this server cannot tell who signed the token.
+            note = "token unpacked";
             return packer;
         }
 

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using InstUniPacker;
 using SupportLib;
 using Xunit;
 using Utils = SupportLib.Utils;
@@ -154,6 +155,24 @@ namespace InstHost.Tests
             WebServiceFunctions service = Connect("http://127.0.0.1:" + (Port + 1));
             Assert.Equal("http://license-main.example/api/json.php", service.AvailableUrl);
             Assert.Equal("FALSE", service.IsUserExists("user@example.com", "secret"));
+        }
+
+        [Fact]
+        public void ServerAnswer_CountsAsSignedOnlyWhenTheConfiguredServerKeySignedIt()
+        {
+            string[] server = new RsaUniPacker((string)null).GenKeysPair().Split(new[] { "<->" }, StringSplitOptions.None);
+            string[] forger = new RsaUniPacker((string)null).GenKeysPair().Split(new[] { "<->" }, StringSplitOptions.None);
+            File.WriteAllText(keyFile + ".own", server[1]);
+            AppSettings.Instance.PackerKeyFile = keyFile + ".own";
+            var service = new WebServiceFunctions();
+            service.Init("ru");
+            var client = Ui.Field<RsaUniPacker>(service, "_decr\u044Bptor");
+            string clientKey = System.Text.Encoding.ASCII.GetString(client.EncryptData(""), 0, 512).TrimEnd('\0');
+
+            Assert.True(client.DecryptData(new RsaUniPacker(server[0], new[] { clientKey }).EncryptData("answer")).IsSigned);
+            RsaUniPackerResult forged = client.DecryptData(new RsaUniPacker(forger[0], new[] { clientKey }).EncryptData("answer"));
+            Assert.Equal("answer", forged.DecriptionResult);
+            Assert.False(forged.IsSigned);
         }
 
         [Fact]

@@ -338,7 +338,8 @@ namespace InstUniPacker
 
                 var rsaSign = new List<byte>(DecodedBytes.Take(256));
                 DecodedBytes.RemoveRange(0, 256);
-                ruResult.IsSigned = VerifyData(m_RSACipherProvider, DecodedBytes.ToArray(), rsaSign.ToArray());
+                //The signature counts only for a key given to this packer, not for the key sent with the data
+                ruResult.IsSigned = m_RSADecipherProviders.Exists(p => VerifyData(p, DecodedBytes.ToArray(), rsaSign.ToArray()));
                 var csDecryptor = rijndael.CreateDecryptor(rijndael.Key, rijndael.IV);
 
                 var cryptedStream = new CryptoStream(new MemoryStream(DecodedBytes.ToArray()), csDecryptor, CryptoStreamMode.Read);
