@@ -88,6 +88,26 @@ namespace InstHost.Tests
         }
 
         [Fact]
+        public void SecondStart_WhileThePipeIsTaken_ReportsItAndDoesNotSpin()
+        {
+            using (Process first = StartTestSystem())
+            {
+                var start = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "InstHost.exe") + "\" /TESTSYSTEM") { UseShellExecute = false };
+                start.EnvironmentVariables["TMPDIR"] = Path.Combine(folder, "tmp");
+                using (Process second = Process.Start(start))
+                {
+                    WaitForLog(folder, "Не смог создать канал, код ошибки: 231");
+                    TimeSpan used = second.TotalProcessorTime;
+                    System.Threading.Thread.Sleep(3000);
+                    Assert.True(second.TotalProcessorTime - used < TimeSpan.FromSeconds(1));
+                    second.Kill();
+                }
+                Assert.Equal("ACK", Send(folder, "NoSuchCommand"));
+                first.Kill();
+            }
+        }
+
+        [Fact]
         public void ChooseAllProductsAndInsertPath_SelectTheProductAndFillThePath()
         {
             Ui.Run(() =>

@@ -137,6 +137,7 @@ namespace SupportLib.Services
         public void Init()
         {
             InstEngine.DiContainer.Register<InstEngine.IInstallerService>(this);
+            mustDie = false;
             // Создаем отдельный поток для прослушивания.
             new Thread(NamedPipeListener).Start();
         }
@@ -171,15 +172,16 @@ namespace SupportLib.Services
                 byte[] buffer = new byte[1024];
                 IntPtr hFile = CreateNamedPipe(pipeFile, PIPE_ACCESS_DUPLEX, 0, 1, BUFFER_COUNT,
                                                BUFFER_COUNT, 0, IntPtr.Zero);
+                if (hFile == INVALID_HANDLE_VALUE)
+                    throw new Exception("Не смог создать канал, код ошибки: " + Marshal.GetLastWin32Error());
                 pipeHandle = hFile;
-                mustDie = false;
 
                 while (!mustDie)
                 {
                     // Ожидаем входящих соединений.
                     if (!ConnectNamedPipe(hFile, IntPtr.Zero))
                     {
-                        if (GetLastError() == ERROR_PIPE_CONNECTED)
+                        if ((uint)Marshal.GetLastWin32Error() == ERROR_PIPE_CONNECTED)
                         {
                             // Если уже подключено.
                         }
@@ -253,7 +255,7 @@ namespace SupportLib.Services
             byte[] data = Encoding.Default.GetBytes(String.Format("{0}", message).ToCharArray());
             if (!WriteFile(hPipe, data, (uint)data.Length, ref bytesWritten, IntPtr.Zero))
             {
-                uint writeError = GetLastError();
+                uint writeError = (uint)Marshal.GetLastWin32Error();
                 if (writeError != ERROR_IO_PENDING)
                 {
                     Logger.WriteW("Не смог записать в канал, код ошибки: " + writeError);
@@ -262,7 +264,7 @@ namespace SupportLib.Services
 
             if (!FlushFileBuffers(hPipe))
             {
-                uint flushError = GetLastError();
+                uint flushError = (uint)Marshal.GetLastWin32Error();
                 if (flushError != ERROR_IO_PENDING)
                 {
                     Logger.WriteW("Не смог сбросить буферы канала, код ошибки: " + flushError);
@@ -358,6 +360,8 @@ namespace SupportLib.Services
 
         const uint ERROR_IO_PENDING = 0x3e5;
         const uint ERROR_PIPE_CONNECTED = 0x217;
+
+        static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
 
         #endregion
 
