@@ -148,23 +148,31 @@ namespace InstHost
                     continue;
                 list.Add(new GridItem(req.ExternalLink, "8"));
             }
-            this.Invoke(new System.Windows.Forms.MethodInvoker(delegate
+            try
             {
-                gridRequirements.Visible = true;
-                gridRequirements.DataSource = list;
-                pictureEdit.Visible = false;
-                OnDefined();
-                if(NeedReboot)
+                this.Invoke(new System.Windows.Forms.MethodInvoker(delegate
                 {
-                    SaveRebootTime();
-                    if(RebootMessageBox.Show() == DialogResult.Yes)
+                    gridRequirements.Visible = true;
+                    gridRequirements.DataSource = list;
+                    pictureEdit.Visible = false;
+                    OnDefined();
+                    if(NeedReboot)
                     {
-                        Reboot();
-                        InitiateSystemShutdownEx(null, null, 10, false, true, 0x80040002);
-                        Application.Exit();
+                        SaveRebootTime();
+                        if(RebootMessageBox.Show() == DialogResult.Yes)
+                        {
+                            Reboot();
+                            InitiateSystemShutdownEx(null, null, 10, false, true, 0x80040002);
+                            Application.Exit();
+                        }
                     }
-                }
-            }));
+                }));
+            }
+            catch (InvalidOperationException) when (IsDisposed)
+            {
+                // Окно закрыли во время проверки
+                return;
+            }
             if (Program.TestSystem)
                 InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
         }

@@ -52,7 +52,7 @@ namespace InstHost
                     DateTime PrevRunTime = DateTime.FromBinary(Convert.ToInt64(key.GetValue("2005872332")));
                     DateTime CurrentTime = DateTime.Now;
 
-                    DateTime ChangedTime = CurrentTime.AddMilliseconds(-Environment.TickCount);
+                    DateTime ChangedTime = CurrentTime.AddMilliseconds(-(uint)Environment.TickCount);
                     Logger.Write("Время загрузки системы: " + ChangedTime + "; текущее время: " + DateTime.Now);
                     if (ChangedTime < PrevRunTime)
                     {

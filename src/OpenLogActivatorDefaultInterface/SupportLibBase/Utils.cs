@@ -107,14 +107,13 @@ namespace SupportLib
                 if (ex.Message.Contains(Utils.GetString(24772)))
                 {
                     RegistryKey fipsKey = (RegistryKey)Registry.LocalMachine.OpenSubKey
-                    (Utils.GetString(24784), true);
+                    (Utils.GetString(24784), false);
 
                     if (fipsKey != null)
                     {
                         if ((int)fipsKey.GetValue(Utils.GetString(24900)) != 0)
                         {
-                            fipsKey.SetValue(Utils.GetString(24900), 0);
-
+                            // The machine's policy stays as it is: the user is told to turn it off
                             try
                             {
                                 Utils.HashString(Utils.GetString(24752));
