@@ -186,6 +186,7 @@ namespace InstHost
 			this.InitializeComponent();
 			this.IsShowQuestion = true;
 			global::SupportLib.Services.InstallerService.OnCommand += new EventHandler<ServiceCommandArgs>(this.OnServiceCommand);
+			this.Disposed += (sender, e) => global::SupportLib.Services.InstallerService.OnCommand -= new EventHandler<ServiceCommandArgs>(this.OnServiceCommand);
 		}
 
 		public void SetEnabled(bool enabled)

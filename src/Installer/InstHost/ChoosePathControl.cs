@@ -19,6 +19,7 @@ namespace InstHost
             InitializeComponent();
 
             InstallerService.OnCommand += OnServiceCommand;
+            Disposed += (sender, e) => InstallerService.OnCommand -= OnServiceCommand;
         }
 
         /// <summary>

@@ -128,6 +128,7 @@ namespace InstHost
             InitializeComponent();
 
             InstallerService.OnCommand += InstallerService_OnCommand;
+            Disposed += (sender, e) => InstallerService.OnCommand -= InstallerService_OnCommand;
 
             var skin = DevExpress.Skins.CommonSkins.GetSkin(productListBoxControl.LookAndFeel);
             var skinColor = skin[DevExpress.Skins.CommonSkins.SkinSelection];

@@ -142,6 +142,7 @@ namespace SupportLib
             lbSkipAuthorization.Click += lbSkipAuthorization_Click;
             lbLogOut.Click += lbLogOut_Click;
             InstallerService.OnCommand += AuthorizeCntrl_OnCommand;
+            Disposed += (sender, e) => InstallerService.OnCommand -= AuthorizeCntrl_OnCommand;
         }
 
         void lbSkipAuthorization_Click(object sender, EventArgs e)

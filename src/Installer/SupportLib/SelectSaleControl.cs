@@ -68,6 +68,7 @@ namespace SupportLib
             };
 
             InstallerService.OnCommand += TriggerService;
+            Disposed += (sender, e) => InstallerService.OnCommand -= TriggerService;
         }
 
         void TriggerService(object sender, ServiceCommandArgs serviceArgs)

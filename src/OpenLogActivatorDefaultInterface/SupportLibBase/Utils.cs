@@ -84,6 +84,7 @@ namespace SupportLib
             byte[] dataToHash = System.Text.Encoding.ASCII.GetBytes(value);
 
             byte[] hashvalue = md5CryptoService.ComputeHash(dataToHash);
+            md5CryptoService.Clear();
             string hashstring = "";
             for (int i = 0; i < hashvalue.Length; i++)
             {
@@ -235,6 +236,7 @@ namespace SupportLib
                                     programItems.Add(fileSystemInfo);
                                 }
                             }
+                            itemsKey.Close();
                         }
 
                         foreach (FileSystemInfo file in programItems.FindAll(
@@ -456,6 +458,7 @@ namespace SupportLib
                         InstallDir = (string)latestVersion.GetValue(
                         Utils.GetString(25304))
                     });
+                    latestVersion.Close();
                 }
 
                 productsKey.Close();

@@ -296,7 +296,8 @@ namespace InstHost
 						return;
 					}
 
-					this.wizardControl1.SelectedPage = this.installWizardPage;
+					if (this.wizardControl1.SelectedPage != this.testingWizardPage)
+						this.wizardControl1.SelectedPage = this.installWizardPage;
 					testInstalledSoftwareControl.Initialized = true;
 
                 });

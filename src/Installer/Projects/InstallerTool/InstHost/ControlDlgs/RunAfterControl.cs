@@ -22,6 +22,7 @@ namespace InstHost
             InitializeComponent();
 
             InstallerService.OnCommand += _onCommandReceived;
+            Disposed += (sender, e) => InstallerService.OnCommand -= _onCommandReceived;
         }
 
         public IProductInstallInstruction InstalledProduct

@@ -140,6 +140,7 @@ namespace InstHost
             wizardControl1.FinishClick += new CancelEventHandler(OnFinishClick);
 
             InstallerService.OnCommand += new EventHandler<ServiceCommandArgs>(ProcessInstallerServiceRequest);
+            Disposed += (sender, e) => InstallerService.OnCommand -= new EventHandler<ServiceCommandArgs>(ProcessInstallerServiceRequest);
 
             SetAllowCancel(choosePathWizardPage, false);
             SetPageVisible(choosePathWizardPage, false);
@@ -273,8 +274,9 @@ namespace InstHost
                     {
                         __fileAssembly = Assembly.LoadFile(file);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        Logger.Write("Loading of '" + file + "' failed" + ex, Logger.MessageStatus.Critical);
                         continue;
                     }
 
