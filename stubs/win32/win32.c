@@ -3,7 +3,8 @@
  * Built by stubs/win32/win32.targets into libwin32stub.so beside InstHost.exe and mapped in by the
  * <dllmap> lines of InstHost.exe.config (src/app.config). Callers:
  *   src/SupportLib/Services/InstallerService.cs    kernel32 CreateNamedPipe, ConnectNamedPipe, ReadFile,
- *                                                  WriteFile, FlushFileBuffers, DisconnectNamedPipe, GetLastError
+ *                                                  WriteFile, FlushFileBuffers, DisconnectNamedPipe (errors read with
+ *                                                  Marshal.GetLastWin32Error)
  *   src/Installer/InstHost/RequirementsControl.cs  kernel32 GetCurrentProcess; advapi32 OpenProcessToken,
  *                                                  LookupPrivilegeValue, AdjustTokenPrivileges, InitiateSystemShutdownEx
  *

@@ -348,9 +348,6 @@ namespace SupportLib.Services
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool DisconnectNamedPipe(IntPtr pipe);
 
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern uint GetLastError();
-
         #endregion
 
         #region Win32 API constants
