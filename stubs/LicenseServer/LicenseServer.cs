@@ -1,4 +1,4 @@
-// Stand-in for the licence and sign-in web service (the URLs of src/InstPrepareSupport/WebServices.cs) and the
+// Stand-in for the licence and sign-in web service (the URLs of src/SupportLib/WebServices.cs) and the
 // address/IP service (the third URL there). It is NOT that service: a small HTTP server on 127.0.0.1 that ALWAYS
 // REFUSES. It answers the availability check (any GET, with or without ?wsdl) with 200, so that the program sees the
 // server as reachable, and every POSTed request (Type=...) with a refusal in the form WebServiceFunctions and

@@ -5,7 +5,7 @@
  *   src/SupportLib/Services/InstallerService.cs    kernel32 CreateNamedPipe, ConnectNamedPipe, ReadFile,
  *                                                  WriteFile, FlushFileBuffers, DisconnectNamedPipe (errors read with
  *                                                  Marshal.GetLastWin32Error)
- *   src/Installer/InstHost/RequirementsControl.cs  kernel32 GetCurrentProcess; advapi32 OpenProcessToken,
+ *   src/InstHost/RequirementsControl.cs            kernel32 GetCurrentProcess; advapi32 OpenProcessToken,
  *                                                  LookupPrivilegeValue, AdjustTokenPrivileges, InitiateSystemShutdownEx
  *
  * Named pipes: the server end of \\.\pipe\NAME is a Unix-domain stream socket at
