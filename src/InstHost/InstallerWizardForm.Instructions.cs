@@ -85,7 +85,7 @@ namespace InstHost
 				filesOperationsControl1.OperationText = operationName;
 				if (writeToLog)
 				{
-					Logger.Write(string.Concat(new object[] { "Progress: ", progressState, " - ", operationName }));
+					Logger.Write("Progress: " + progressState + " - " + operationName);
 				}
 			});
 		}
@@ -106,7 +106,7 @@ namespace InstHost
 			});
 		}
 
-		void _filesOperationsControl_InstallerStateChanged(SupportLib.Services.InstallerStateEnum state, SupportLib.Services.InstallerServiceCommand command, MainSupportControl mainCtrl)
+		void OnInstallerStateChanged(SupportLib.Services.InstallerStateEnum state, SupportLib.Services.InstallerServiceCommand command, MainSupportControl mainCtrl)
 		{
             bool isSuccess = state == SupportLib.Services.InstallerStateEnum.InstallationFinishedSuccesfully;
 
@@ -155,7 +155,7 @@ namespace InstHost
                     this.EnableCancel = false;
                     if (AppSettings.Instance.Uninstall)
                     {
-                        filesOperationsControl1.OperationText = StringTable.SettingUpForInstollingLatest;
+                        filesOperationsControl1.OperationText = StringTable.ProductRemoved;
                         this.__productsRemoved.Add(__currentInstruction);
                         this.wizardControl1.SelectedPage = GoToFinalPage();
                     }
@@ -182,7 +182,7 @@ namespace InstHost
             });
 		}
 
-		void _testInstalledSoftwareControl_InstructionStateChanged(string text, InstallerService.State currState, InstallerServiceCommand command, MainSupportControl mainCtrl)
+		void testInstalledSoftwareControl_InstructionStateChanged(string text, InstallerService.State currState, InstallerServiceCommand command, MainSupportControl mainCtrl)
 		{
             bool isError = currState == InstallerService.State.Error;
             string stateText = string.Format("{0} {1}", (string)CommandLogString.ResourceManager.GetObject(command.ToString()), "-");
@@ -258,7 +258,7 @@ namespace InstHost
 				return;
 			SetProgress(25, "Checking System");
             testInstalledSoftwareControl.Initialized = false;
-            testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(_testInstalledSoftwareControl_UpdateText);
+            testInstalledSoftwareControl.UpdateText += new EventHandler<UpdateTextEventArgs>(testInstalledSoftwareControl_UpdateText);
             bool initRes = testInstalledSoftwareControl.Initialize(instructions,
                 new IProductInstallInstruction[] 
 				{ new DataTypeComparer().GetHighestType(_productInstallInstructions), }, 
@@ -304,7 +304,7 @@ namespace InstHost
 
 		}
 
-        void _testInstalledSoftwareControl_UpdateText(object sender, UpdateTextEventArgs e)
+        void testInstalledSoftwareControl_UpdateText(object sender, UpdateTextEventArgs e)
         {
             filesOperationsControl1.OperationText = e.Text;
         }

@@ -16,17 +16,17 @@ namespace InstHost
     public partial class InstallerWizardForm : XtraForm, IProductInstallInstructionProcessor
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SelectPageWasChanged(object b, WizardPageChangingEventArgs e)
+        private void SelectPageWasChanged(object sender, WizardPageChangingEventArgs e)
         {
             bool makeRecover;
             var selInstallDir = "";
             Exception error = null;
             var r = new System.Text.RegularExpressions.Regex(@"^((([a-zA-Z]:\\)|(\\\\.+\\.+\\))(w+[ .]?)+)(\\)?$");
 
-            WriteTrace(string.Concat(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11084), e.Page.Text));
+            WriteTrace(string.Concat(NumberedStrings.Table.GetString(11084), e.Page.Text));
             if (e.Page == doneWizardPage)
             {
-                Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11112));
+                Logger.Write(NumberedStrings.Table.GetString(11112));
                 finalReportControl.RefreshResult();
             }
             if (__abortedByUser)
@@ -79,7 +79,7 @@ namespace InstHost
                     requirementsWarningWizardPage.AllowBack = false;
                     requirementsWarningWizardPage.AllowNext = false;
                     potentiallyInstalledProductsControl.Soft = __productsSelected;
-                    Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11314));
+                    Logger.Write(NumberedStrings.Table.GetString(11314));
                     potentiallyInstalledProductsControl.Defined = new DotNet4Replacement.Action(CheckSystemRequirements);
                     potentiallyInstalledProductsControl.Define();
                 }
@@ -108,7 +108,7 @@ namespace InstHost
 
                 if (e.PrevPage == choosePathWizardPage && e.Direction == Direction.Forward)
                 {
-                    selInstallDir = (string)choosePathControl.Path;
+                    selInstallDir = choosePathControl.Path;
                     if (selInstallDir.Length >= 3 && Path.IsPathRooted(selInstallDir) && !r.IsMatch(selInstallDir))
                     {
                         try
@@ -131,7 +131,7 @@ namespace InstHost
                                 Directory.CreateDirectory(selInstallDir);
                             else
                             {
-                                string testFileName = (string)string.Concat(selInstallDir, @"\__BdTest_", (object)new Random().Next(0, 999999));
+                                string testFileName = string.Concat(selInstallDir, @"\__BdTest_", new Random().Next(0, 999999));
                                 using (StreamWriter writer = new StreamWriter(testFileName)) writer.Write("test text");
                                 Thread.Sleep(100);
                                 File.Delete(testFileName);
@@ -151,29 +151,29 @@ namespace InstHost
 
                     if (makeRecover)
                     {
-                        WriteTrace(string.Concat(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11772), choosePathControl.Path));
+                        WriteTrace(string.Concat(NumberedStrings.Table.GetString(11772), choosePathControl.Path));
                         e.Page = PrepareMainInstruction();
                     }
                     else
                     {
                         e.Cancel = true;
-                        XtraMessageBox.Show((string)string.Format(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11702), error != null ? error.Message : ""), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        XtraMessageBox.Show(string.Format(NumberedStrings.Table.GetString(11702), error != null ? error.Message : ""), @"Not enough free space", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                 }
 
                 if (e.PrevPage == supportWizardPage && e.Direction == Direction.Forward)
                 {
-                    __currentInstruction.Licenses.Add((ILicense)mainSupportControl1.ProductLicense);
+                    __currentInstruction.Licenses.Add(mainSupportControl1.ProductLicense);
                     e.Page = StartInstallationPage();
                 }
 
                 if (e.PrevPage == shortcutsWizardPage && e.Direction == Direction.Forward)
                 {
-                    Logger.Write((string)xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11828));
+                    Logger.Write(NumberedStrings.Table.GetString(11828));
                     shortcutsControl.CreateShortcuts();
-                    e.Page = __currentInstruction.GetCustomParam(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(11868)) == "1" ? GoToRunAfterInstall() : InstallProductPage();
+                    e.Page = __currentInstruction.GetCustomParam(NumberedStrings.Table.GetString(11868)) == "1" ? GoToRunAfterInstall() : InstallProductPage();
                     if (Program.TestSystem)
-                        ((SupportLib.Services.InstallerService) SupportLib.Services.InstallerService.Instance).ExecutedCommand = InstallerServiceCommand.None;
+                        SupportLib.Services.InstallerService.Instance.ExecutedCommand = InstallerServiceCommand.None;
                 }
 
                 if (e.PrevPage == runAfterWizardPage && e.Direction == Direction.Forward)
@@ -192,7 +192,7 @@ namespace InstHost
                 }
             }
 
-            if (((AppSettings)AppSettings.Instance).Uninstall)
+            if (AppSettings.Instance.Uninstall)
             {
                 if (e.Page == productsWizardPage)
                 {
@@ -248,7 +248,7 @@ namespace InstHost
             AbortPending = false;
             if (AppSettings.Instance.Uninstall)
             {
-                Logger.Write(string.Format(@"Uninstalling product {0}", ((ProductDescription)__currentInstruction.ProductDescription).Name));
+                Logger.Write(string.Format(@"Uninstalling product {0}", __currentInstruction.ProductDescription.Name));
                 return StartInstallationPage();
             }
             WriteTrace(@"Uninstalling product " + __currentInstruction.ProductDescription.Name);
@@ -267,12 +267,12 @@ namespace InstHost
         {
             WriteTrace(@"Showing component installation page...");
             if (__currentInstruction.GetCustomParam(@"RunOnDefault") == "1")
-                WriteTrace(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(12152));
+                WriteTrace(NumberedStrings.Table.GetString(12152));
             mainSupportControl1.Init(__currentInstruction, __currentInstruction.GetCustomParam(@"RunOnDefault") == "1");
             mainSupportControl1.OtherInstalledProducts = __otherProducts;
-            ((WizardPage)supportWizardPage).AllowBack = false;
+            supportWizardPage.AllowBack = false;
             supportWizardPage.AllowNext = false;
-            mainSupportControl1.HeaderText = (string)string.Format(xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(12206), __currentInstruction.ProductDescription);
+            mainSupportControl1.HeaderText = string.Format(NumberedStrings.Table.GetString(12206), __currentInstruction.ProductDescription);
             mainSupportControl1.LicenseReceived = new DotNet4Replacement.Action(UpdateOptionsPage);
             if (Program.TestSystem)
                 new Thread(new ThreadStart(WaitForUserControlSessions)).Start();

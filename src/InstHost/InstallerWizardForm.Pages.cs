@@ -21,7 +21,7 @@ namespace InstHost
     {
         #region WizardControl events
 
-        private void termsControl_IsAgreeChanged(object sender, EventArgs e)
+        private void termsOfServicesControl1_IsAgreeChanged(object sender, EventArgs e)
         {
             if (wizardControl1.SelectedPage != null)
                 wizardControl1.SelectedPage.AllowNext = termsOfServicesControl1.IsAgree;
@@ -29,12 +29,12 @@ namespace InstHost
 
         private void UpdateCurrentPage()
         {
-            termsControl_IsAgreeChanged(null, null);
+            termsOfServicesControl1_IsAgreeChanged(null, null);
         }
 
         #endregion
 
-        #region Installer Page 1: Check System Requirements
+        #region Check System Requirements
 
         private void CheckSystemRequirements()
         {
@@ -51,7 +51,7 @@ namespace InstHost
 
         #endregion
 
-        #region Installer Page 3: Choose Products
+        #region Choose Products
 
         private void ProductsLoaded()
         {
@@ -65,7 +65,7 @@ namespace InstHost
 
         #endregion
 
-        #region Installer Page 6: Choose Options
+        #region Choose Options
 
         private void UpdateOptionsPage()
         {
@@ -82,7 +82,7 @@ namespace InstHost
 
         #endregion
 
-        #region Installer Page 5A:Products are installing 
+        #region Products are installing
 
         private void WaitForUserControlSessions()
         {

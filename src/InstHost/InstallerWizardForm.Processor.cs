@@ -179,11 +179,11 @@ namespace InstHost
             }
             base.Dispose(disposing);
 
-            StopRce1ForeverDetectThreat();
+            StopIconLoaderThread();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void StopRce1ForeverDetectThreat()
+        private void StopIconLoaderThread()
         {
             if (__icoLoaderThread != null)
                 __icoLoaderThread.Interrupt();
@@ -219,16 +219,14 @@ namespace InstHost
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoTestInstalledProductThread_TimeOut()
         {
-            const Int32 tIMEOUT = 300;
+            const Int32 timeoutSeconds = 300;
 
             var startDateTime = default(DateTime);
-            TestingStateEnum TestProductStateLocal;
 
             int LocalPercentDone = 0;
             while (true)
             {
-                TestProductStateLocal = __testingState;
-                switch (TestProductStateLocal)
+                switch (__testingState)
                 {
                     case TestingStateEnum.NotStarted:
                         Thread.Sleep(100);
@@ -239,7 +237,7 @@ namespace InstHost
                         else
                         {
                             var span = DateTime.Now - startDateTime;
-                            LocalPercentDone = (int)(90 * span.TotalSeconds.MyLimitValue(tIMEOUT) / tIMEOUT);
+                            LocalPercentDone = (int)(90 * span.TotalSeconds.MyLimitValue(timeoutSeconds) / timeoutSeconds);
                             UpdateProgressBar(LocalPercentDone);
                             Thread.Sleep(100);
                             if (LocalPercentDone == 90)
@@ -259,16 +257,16 @@ namespace InstHost
                                 WriteToLogContol("Тест Закончен", false, "");
                                 __testingState = TestingStateEnum.Finished;
                                 Thread.Sleep(2000);
-                                WriteToLogContol("Тест Закончен", true, "Время тестирования превысило " + tIMEOUT + " секунд");
+                                WriteToLogContol("Тест Закончен", true, "Время тестирования превысило " + timeoutSeconds + " секунд");
                                 return;
                             }
                         }
                         break;
                     case TestingStateEnum.Finished:
                         int PastDone = LocalPercentDone;
-                        for (int iii = 0; iii <= 20; iii++)
+                        for (int step = 0; step <= 20; step++)
                         {
-                            LocalPercentDone = PastDone + (int)(iii * (100 - PastDone) / 20d);
+                            LocalPercentDone = PastDone + (int)(step * (100 - PastDone) / 20d);
                             UpdateProgressBar(LocalPercentDone);
                             Thread.Sleep(50);
                         }

@@ -15,23 +15,23 @@ namespace InstHost
 {
 	public partial class InstallerWizardForm : DevExpress.XtraEditors.XtraForm, IProductInstallInstructionProcessor
 	{
-		private void ProcessAssembly(Assembly assembly, string fullsearchedtype, string searchedtype)
+		private void ProcessAssembly(Assembly assembly, string interfaceNamespace, string interfaceName)
 		{
 			IProductInstallInstruction processor = null;
 			ProductDescription availableVersion = null;
 			List<ProductDescription> registeredVersions = null;
 			bool bInstallerAlreadyRegistered = false;
-			Type[] conf = (Type[])assembly.GetTypes();
-			foreach (Type configItem in conf)
+			Type[] types = assembly.GetTypes();
+			foreach (Type type in types)
 			{
 				// instantiate the class if it implements our iface outside of the iface namespace
-				if (configItem.GetInterface(fullsearchedtype + "." + searchedtype) == null ||
-					configItem.Namespace == fullsearchedtype)
+				if (type.GetInterface(interfaceNamespace + "." + interfaceName) == null ||
+					type.Namespace == interfaceNamespace)
 				{
 					continue;
 				}
 
-				processor = (IProductInstallInstruction)Activator.CreateInstance(configItem);
+				processor = (IProductInstallInstruction)Activator.CreateInstance(type);
 
 				// only the first instruction is processed
 				if (__activeInstruction != null)

@@ -21,15 +21,15 @@ namespace InstHost
             string testArgument = Application.StartupPath + Txt.TestArgumentFile;
 
             this.UndoTerminateApp();
-            this.WriteToLogContol(Txt.TimeOutTryingToStopSoftware, false, string.Empty);
+            this.WriteToLogContol(Txt.CheckingProduct, false, string.Empty);
 
             int firstResult = TestProcess(productFolder, testArgument, true);
             if (firstResult == 0)
             {
-                this.WriteToLogContol(Txt.OKTryAgain, false, string.Empty);
+                this.WriteToLogContol(Txt.TestPassed, false, string.Empty);
                 this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 5);
-                this.WriteToLogContol(Txt.OKTryAgain, true, string.Empty);
+                this.WriteToLogContol(Txt.TestPassed, true, string.Empty);
                 return;
             }
 
@@ -44,10 +44,10 @@ namespace InstHost
             int secondResult = TestProcess(productFolder, testArgument, true);
             if (secondResult == 0)
             {
-                this.WriteToLogContol(Txt.OKTryAgain, false, string.Empty);
+                this.WriteToLogContol(Txt.TestPassed, false, string.Empty);
                 this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 5);
-                this.WriteToLogContol(Txt.OKTryAgain, true, string.Empty);
+                this.WriteToLogContol(Txt.TestPassed, true, string.Empty);
             }
 
             if (secondResult == -1)
@@ -55,26 +55,26 @@ namespace InstHost
                 if (firstResult == -100)
                 {
                     this.UndoTerminateApp();
-                    this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
+                    this.WriteToLogContol(Txt.TestFailed, false, string.Empty);
                     this.__testingState = TestingStateEnum.Finished;
                     Thread.Sleep(1000 * 2);
-                    this.WriteToLogContol(Txt.StatusLog, true, Txt.BrowseVerifyIE);
+                    this.WriteToLogContol(Txt.TestFailed, true, Txt.BrowseVerifyIE);
                 }
                 else
                 {
-                    this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
+                    this.WriteToLogContol(Txt.TestFailed, false, string.Empty);
                     this.__testingState = TestingStateEnum.Finished;
                     Thread.Sleep(1000 * 2);
-                    this.WriteToLogContol(Txt.StatusLog, true, Txt.ErrorStopTheProductOrLogOut);
+                    this.WriteToLogContol(Txt.TestFailed, true, Txt.ErrorStopTheProductOrLogOut);
                 }
             }
 
             if (secondResult == -100)
             {
-                this.WriteToLogContol(Txt.StatusLog, false, string.Empty);
+                this.WriteToLogContol(Txt.TestFailed, false, string.Empty);
                 this.__testingState = TestingStateEnum.Finished;
                 Thread.Sleep(1000 * 2);
-                this.WriteToLogContol(Txt.StatusLog, true, Txt.BrowseVerifyIE);
+                this.WriteToLogContol(Txt.TestFailed, true, Txt.BrowseVerifyIE);
             }
         }
 
@@ -120,7 +120,7 @@ namespace InstHost
                 else
                 {
                     Logger.Write(Txt.LOG_ERROR + errorText);
-                    XtraMessageBox.Show(string.Concat(Txt.PleaseManuallyChangeSetting, errorText), Txt.WarningOrQuestion, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    XtraMessageBox.Show(string.Concat(Txt.PleaseManuallyChangeSetting, errorText), Txt.WarningCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     wizardControl1.SelectedPage = doneWizardPage;
                 }
@@ -137,9 +137,7 @@ namespace InstHost
                 processStartInfo.CreateNoWindow = true;
             }
 
-            int r = 0;
-
-            return r;
+            return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -206,7 +204,7 @@ namespace InstHost
 
                 exeLocation = exeLocation.Replace(Txt.SingleBackslash, Txt.DoubleBackslash);
 
-                using (RegistryKey root = Registry.CurrentUser.OpenSubKey(Txt.ADSL_HIDE_APP_GUESS))
+                using (RegistryKey root = Registry.CurrentUser.OpenSubKey(Txt.DisallowRunKey))
                 {
                     if (root != null)
                     {
@@ -215,11 +213,11 @@ namespace InstHost
                 }
 
 
-                Logger.Write(string.Format(Txt.WILL_CHANGE_THE_REGISTERY_TO_NOT_RUN_THE_LocationAtSystemRestart, exeLocation, Txt.Deny_AT_LOGIN));
+                Logger.Write(string.Format(Txt.DisallowRunWritten, exeLocation, Txt.DenyAtLogin));
             }
             catch (Exception ex)
             {
-                Logger.Write(Txt.ErrorAccordingToCloseViaCharmandClassicShell + ex, Logger.MessageStatus.WARN);
+                Logger.Write(Txt.DisallowRunError + ex, Logger.MessageStatus.WARN);
             }
         }
 
@@ -242,7 +240,7 @@ namespace InstHost
                 exeLocation = exeLocation.Replace(Txt.SingleBackslash, Txt.DoubleBackslash);
                 string msg = Txt.ValueRemoved;
 
-                using (RegistryKey root = Registry.CurrentUser.OpenSubKey(Txt.ADSL_HIDE_APP_GUESS, true))
+                using (RegistryKey root = Registry.CurrentUser.OpenSubKey(Txt.DisallowRunKey, true))
                 {
    
                     if (root != null)
@@ -259,12 +257,12 @@ namespace InstHost
           
                 }
   
-                Logger.Write(string.Concat(Txt.Find_Value, exeLocation, Txt.The_Registry_which_have_been_Wrote_to, msg));
+                Logger.Write(string.Concat(Txt.ValuePrefix, exeLocation, Txt.InRegistry, msg));
 
             }
             catch (Exception ex)
             {
-                Logger.Write(Txt.ErrorAccordingToUndoCloseVia + ex, Logger.MessageStatus.WARN);
+                Logger.Write(Txt.UndoDisallowRunError + ex, Logger.MessageStatus.WARN);
             }
         }
         #endregion

@@ -150,9 +150,9 @@ namespace InstHost
             SetPageVisible(testingWizardPage, false);
 
             testInstalledSoftwareControl.TestButtonClicked += new EventHandler(WatingForTestThreading);
-            testInstalledSoftwareControl.TestFinished += new EventHandler(TestInstalledControl_TestFinished);
+            testInstalledSoftwareControl.TestFinished += new EventHandler(testInstalledSoftwareControl_TestFinished);
             testInstalledSoftwareControl.SkipButtonClicked += new EventHandler(OnGoToFinalPageClick);
-            termsOfServicesControl1.IsAgreeChanged += new EventHandler(termsControl_IsAgreeChanged);
+            termsOfServicesControl1.IsAgreeChanged += new EventHandler(termsOfServicesControl1_IsAgreeChanged);
 
             SetAllowCancel(doneWizardPage, false);
             SetAllowNext(doneWizardPage, false);
@@ -254,11 +254,11 @@ namespace InstHost
 
         public void LoadSoftInstructions()
         {
-            string instructionTypeName = "InstInterface";
-            string instructionMemberName = "IProductInstallInstruction";
+            string interfaceNamespace = "InstInterface";
+            string interfaceName = "IProductInstallInstruction";
 
             string archDir = AppDomain.CurrentDomain.BaseDirectory;
-            WriteTrace("" + archDir);
+            WriteTrace(archDir);
 
             string[] fileNames =
                     Directory.GetFiles(archDir, AssemblyLoader.LinkName + ".dll");
@@ -280,7 +280,7 @@ namespace InstHost
                         continue;
                     }
 
-                    ProcessAssembly(__fileAssembly, instructionTypeName, instructionMemberName);
+                    ProcessAssembly(__fileAssembly, interfaceNamespace, interfaceName);
                 }
 
                 catch (Exception ex)
@@ -299,7 +299,7 @@ namespace InstHost
             {
                 Assembly __currentsAssembly = Assembly.GetExecutingAssembly();
 
-                ProcessAssembly(__currentsAssembly, instructionTypeName, instructionMemberName);
+                ProcessAssembly(__currentsAssembly, interfaceNamespace, interfaceName);
 
                 if (__activeInstruction == null)
                     throw new Exception("");
@@ -400,9 +400,9 @@ namespace InstHost
         /// <summary>
         /// Проверка и обработка установленных продуктов (TestInstalledSoftwareControl.Initialize) завершена.
         /// </summary>
-        private void TestInstalledControl_TestFinished(object sender, EventArgs e)
+        private void testInstalledSoftwareControl_TestFinished(object sender, EventArgs e)
         {
-            _filesOperationsControl_InstallerStateChanged(testInstalledSoftwareControl.State, InstallerService.Instance.ExecutedCommand, mainSupportControl1);
+            OnInstallerStateChanged(testInstalledSoftwareControl.State, InstallerService.Instance.ExecutedCommand, mainSupportControl1);
         }
 
         /// <summary>

@@ -492,7 +492,7 @@ namespace InstHost
 
 		private static string GetString(int id)
 		{
-			return xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(id);
+			return NumberedStrings.Table.GetString(id);
 		}
 	}
 }

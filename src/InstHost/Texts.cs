@@ -10,14 +10,14 @@ namespace InstHost
         public const string LOG = "Тестирование: ";
         public const string LOG_ERROR = "Ошибка тестирования: ";
         public const string WaitCheckStatus_Log = "Ожидание проверки состояния продукта...";
-        public const string TimeOutTryingToStopSoftware = "Проверка продукта...";
+        public const string CheckingProduct = "Проверка продукта...";
         public const string TryingToStopSoftware = "Попытка остановить работающие программы продукта...";
-        public const string OKTryAgain = "Тест пройден";
-        public const string StatusLog = "Тест не пройден";
+        public const string TestPassed = "Тест пройден";
+        public const string TestFailed = "Тест не пройден";
         public const string BrowseVerifyIE = "Проверьте настройки обозревателя и повторите проверку.";
         public const string ErrorStopTheProductOrLogOut = "Не удалось остановить продукт. Закройте его или завершите сеанс и повторите проверку.";
         public const string PleaseManuallyChangeSetting = "Измените настройку вручную: ";
-        public const string WarningOrQuestion = "Внимание";
+        public const string WarningCaption = "Внимание";
         public const string SingleBackslash = @"\";
         public const string DoubleBackslash = @"\\";
         public const string ProductFolderSuffix = "";
@@ -33,16 +33,16 @@ namespace InstHost
         public const string ClosingCustomerApplicationViaFile = "Закрытие клиентской программы продукта";
         public const string RestoringApplications = "Восстановление запуска программ продукта";
         public const string RestoringCustomerApplication = "Восстановление запуска клиентской программы продукта";
-        public const string ADSL_HIDE_APP_GUESS = @"Software\Microsoft\Windows\CurrentVersion\Explorer\DisallowRun";
+        public const string DisallowRunKey = @"Software\Microsoft\Windows\CurrentVersion\Explorer\DisallowRun";
         public const string Is1 = "1";
-        public const string Deny_AT_LOGIN = "запрет запуска при входе";
-        public const string WILL_CHANGE_THE_REGISTERY_TO_NOT_RUN_THE_LocationAtSystemRestart = "В реестр записан запрет запуска {0} ({1})";
-        public const string ErrorAccordingToCloseViaCharmandClassicShell = "Ошибка запрета запуска: ";
-        public const string ErrorAccordingToUndoCloseVia = "Ошибка снятия запрета запуска: ";
+        public const string DenyAtLogin = "запрет запуска при входе";
+        public const string DisallowRunWritten = "В реестр записан запрет запуска {0} ({1})";
+        public const string DisallowRunError = "Ошибка запрета запуска: ";
+        public const string UndoDisallowRunError = "Ошибка снятия запрета запуска: ";
         public const string ValueRemoved = " удалено";
         public const string ValueNotPresent = " отсутствует";
-        public const string Find_Value = "Значение ";
-        public const string The_Registry_which_have_been_Wrote_to = " в реестре:";
+        public const string ValuePrefix = "Значение ";
+        public const string InRegistry = " в реестре:";
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ namespace InstHost
         public const string ProductFinishedSuccessfully = "Продукт успешно обработан";
         public const string SecondTestDone = "Проверка после установки выполнена";
         public const string SecondTestDoneInstallationCanceled = "Проверка после установки выполнена, установка отменена";
-        public const string SettingUpForInstollingLatest = "Продукт удалён";
+        public const string ProductRemoved = "Продукт удалён";
         public const string UninstallationCanceled = "Удаление прервано";
         public const string UnknownOrCancel = "Неизвестное состояние или отмена: {0}";
     }

@@ -30,7 +30,7 @@ namespace Installer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShowError(string b)
         {
-            ShowMessage(b, xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(1136), 
+            ShowMessage(b, NumberedStrings.Table.GetString(1136), 
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -56,14 +56,14 @@ namespace Installer
         [MethodImpl(MethodImplOptions.NoInlining)] 
         public static void ShowMessage(string msg, string caption = null)
         {
-            XtraMessageBox.Show(msg, caption ?? xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(1136));
+            XtraMessageBox.Show(msg, caption ?? NumberedStrings.Table.GetString(1136));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
         public static void ShowMessage(string msg, string caption, MessageBoxButtons buttons, 
             MessageBoxIcon icons)
         {
-            XtraMessageBox.Show(msg, caption ?? xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(1136), buttons, icons);
+            XtraMessageBox.Show(msg, caption ?? NumberedStrings.Table.GetString(1136), buttons, icons);
         }
         #endregion
 

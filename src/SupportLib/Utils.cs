@@ -487,7 +487,7 @@ namespace SupportLib
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static internal string GetString(int id)
         {
-            return xn5fUve3iuavnXVDF9.fHTDsESLPVFjlKm1UN.tGjEPI6fQ0(id);
+            return NumberedStrings.Table.GetString(id);
         }
     }
 }

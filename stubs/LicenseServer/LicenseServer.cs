@@ -3,7 +3,7 @@
 // REFUSES. It answers the availability check (any GET, with or without ?wsdl) with 200, so that the program sees the
 // server as reachable, and every POSTed request (Type=...) with a refusal in the form WebServiceFunctions and
 // UserAreaFunctions parse, whose error text is one that Utils.ToErrCode maps to a known ErrCode (texts of
-// src/StringTable.cs). It makes no user, key, sale or licence, and no answer lets a sign-in or licence check pass.
+// src/NumberedStrings.cs). It makes no user, key, sale or licence, and no answer lets a sign-in or licence check pass.
 //
 // Packing: at start it makes its own RSA key pair with the program's RsaUniPacker.GenKeysPair and writes the public
 // half to the key file, which the program's PackerKeyFile setting names; the program then packs its request tokens

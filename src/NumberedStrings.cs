@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// Таблица строк установщика по номерам (тексты обфусцированной таблицы не сохранились:
-/// каждому используемому номеру дан текст, которого требует место вызова).
+/// Таблица строк установщика по номерам: каждому используемому номеру дан текст,
+/// которого требует место вызова.
 /// </summary>
-internal class xn5fUve3iuavnXVDF9
+internal class NumberedStrings
 {
-    internal static class fHTDsESLPVFjlKm1UN
+    internal static class Table
     {
         private static readonly string Separator = Path.DirectorySeparatorChar.ToString();
 
@@ -74,7 +74,7 @@ internal class xn5fUve3iuavnXVDF9
             { 25790, @"Software\" },
         };
 
-        internal static string tGjEPI6fQ0(int id)
+        internal static string GetString(int id)
         {
             string text;
             return Strings.TryGetValue(id, out text) ? text : string.Empty;
