@@ -29,45 +29,45 @@ namespace InstHost
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private int GetButtonTop(ButtonInfo b)
+		private int GetButtonTop(ButtonInfo button)
 		{
-			return ((WizardViewInfo)MyWizardAeroModel.GetViewInfo(this)).GetClientRect().Bottom - 22 - MyWizardAeroModel.GetButtonSize(b).Height / 2;
+			return ((WizardViewInfo)MyWizardAeroModel.GetViewInfo(this)).GetClientRect().Bottom - 22 - MyWizardAeroModel.GetButtonSize(button).Height / 2;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetViewInfo(object b)
+		internal static object GetViewInfo(object model)
 		{
-			return ((WizardModelBase)b).ViewInfo;
+			return ((WizardModelBase)model).ViewInfo;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Type GetTypeFromHandle(RuntimeTypeHandle b)
+		internal static Type GetTypeFromHandle(RuntimeTypeHandle handle)
 		{
-			return Type.GetTypeFromHandle(b);
+			return Type.GetTypeFromHandle(handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetFieldValue(object b, object e)
+		internal static object GetFieldValue(object field, object target)
 		{
-			return ((FieldInfo)b).GetValue(e);
+			return ((FieldInfo)field).GetValue(target);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Point GetButtonLocation(object b)
+		internal static Point GetButtonLocation(object button)
 		{
-			return ((ButtonInfo)b).Location;
+			return ((ButtonInfo)button).Location;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Size GetButtonSize(object b)
+		internal static Size GetButtonSize(object button)
 		{
-			return ((ButtonInfo)b).Size;
+			return ((ButtonInfo)button).Size;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonLocation(object b, Point e)
+		internal static void SetButtonLocation(object button, Point location)
 		{
-			((ButtonInfo)b).Location = e;
+			((ButtonInfo)button).Location = location;
 		}
 	}
 }

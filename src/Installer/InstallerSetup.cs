@@ -28,9 +28,9 @@ namespace Installer
         #region Class Message Function
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void ShowError(string b)
+        public static void ShowError(string msg)
         {
-            ShowMessage(b, NumberedStrings.Table.GetString(1136), 
+            ShowMessage(msg, NumberedStrings.Table.GetString(1136), 
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 

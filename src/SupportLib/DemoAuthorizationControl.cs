@@ -204,9 +204,9 @@ namespace SupportLib
             return emailRegex.IsMatch(tbEmail.Text);
         }
 
-        private void AllowToSave(bool b = false)
+        private void AllowToSave(bool force = false)
         {
-            bool enabled = string.IsNullOrEmpty(Login) | b;
+            bool enabled = string.IsNullOrEmpty(Login) | force;
             tbEmail.Enabled = enabled;
             tbPassword.Enabled = enabled;
             lbLogOut.Visible = !enabled;

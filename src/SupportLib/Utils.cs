@@ -107,7 +107,7 @@ namespace SupportLib
             {
                 if (ex.Message.Contains(Utils.GetString(24772)))
                 {
-                    RegistryKey fipsKey = (RegistryKey)Registry.LocalMachine.OpenSubKey
+                    RegistryKey fipsKey = Registry.LocalMachine.OpenSubKey
                     (Utils.GetString(24784), false);
 
                     if (fipsKey != null)
@@ -166,7 +166,7 @@ namespace SupportLib
                 Utils.GetString(25246));
 
                 using (RegistryKey productKey =
-                (RegistryKey)Registry.CurrentUser.OpenSubKey(productRegistryKey))
+                Registry.CurrentUser.OpenSubKey(productRegistryKey))
                 {
                     if (productKey != null)
                     {
@@ -183,7 +183,7 @@ namespace SupportLib
                         List<FileSystemInfo> programItems = new List<FileSystemInfo> { };
                         string installDir = productKey.GetValue(Utils.GetString
                         (25304)) as string;
-                        RegistryKey itemsKey = (RegistryKey)productKey.OpenSubKey
+                        RegistryKey itemsKey = productKey.OpenSubKey
                         (Utils.GetString(25328), false);
 
                         if (itemsKey != null)
@@ -219,7 +219,7 @@ namespace SupportLib
                             else
                             {
                                 foreach (string s in new List<string>
-                                    ((string[])itemsKey.GetValueNames()).FindAll(delegate ( string item) { return item.Contains(Utils.GetString(2458)); }))
+                                    (itemsKey.GetValueNames()).FindAll(delegate ( string item) { return item.Contains(Utils.GetString(2458)); }))
                                 {
                                     string path = itemsKey.GetValue(s) as string;
                                     FileSystemInfo fileSystemInfo;
@@ -270,7 +270,7 @@ namespace SupportLib
                         {
                             foreach (string subKeyName in productRemoveKey.GetSubKeyNames())
                             {
-                                using (RegistryKey subKey = (RegistryKey)productRemoveKey.OpenSubKey(subKeyName))
+                                using (RegistryKey subKey = productRemoveKey.OpenSubKey(subKeyName))
                                 {
                                     if (subKey != null)
                                     {
@@ -307,7 +307,7 @@ namespace SupportLib
                             productRemoveKey.Dispose();
                     }
 
-                    RegistryKey productKeyForSerialNumber = (RegistryKey)
+                    RegistryKey productKeyForSerialNumber =
                     Registry.CurrentUser.OpenSubKey(productKeySerialNumber);
 
                     try
@@ -429,7 +429,7 @@ namespace SupportLib
                 InstInterface.Logger.Write(Utils.GetString(25682)
                 + manufacturer + Utils.GetString(25246));
 
-                RegistryKey productsKey = (RegistryKey)Registry.CurrentUser.
+                RegistryKey productsKey = Registry.CurrentUser.
                     OpenSubKey(Utils.GetString(25790) + manufacturer);
 
                 if (productsKey == null)
@@ -438,9 +438,9 @@ namespace SupportLib
                 }
 
                 foreach (string productName in new List<string>
-                ((string[])productsKey.GetSubKeyNames()))
+                (productsKey.GetSubKeyNames()))
                 {
-                    RegistryKey latestVersion = (RegistryKey)productsKey.
+                    RegistryKey latestVersion = productsKey.
                     OpenSubKey(productName);
 
                     products.Add(new ProductDescription()

@@ -84,12 +84,10 @@ namespace InstHost.Forms
                     return;
                 }
 
-                string val = value;
-
                 if (_form.IsHandleCreated)
                     _form.Invoke(new DotNet4Replacement.Action(delegate()
                         {
-                            _form.Message = val;
+                            _form.Message = value;
                         }));
             }
         }

@@ -84,29 +84,29 @@ namespace SupportLib.Services
         {
             add
             {
-                EventHandler<ServiceCommandArgs> @local;
-                EventHandler<ServiceCommandArgs> value2;
+                EventHandler<ServiceCommandArgs> original;
+                EventHandler<ServiceCommandArgs> actual;
                 do
                 {
-                    @local = onCommand;
-                    EventHandler<ServiceCommandArgs> value3 = 
-                        (EventHandler<ServiceCommandArgs>) Delegate.Combine(@local, value);
-                    value2 = Interlocked.CompareExchange(ref onCommand, value3, @local);
+                    original = onCommand;
+                    EventHandler<ServiceCommandArgs> updated = 
+                        (EventHandler<ServiceCommandArgs>) Delegate.Combine(original, value);
+                    actual = Interlocked.CompareExchange(ref onCommand, updated, original);
                 }
-                while (value2 != @local);
+                while (actual != original);
             }
             remove
             {
-                EventHandler<ServiceCommandArgs> @local;
-                EventHandler<ServiceCommandArgs> value2;
+                EventHandler<ServiceCommandArgs> original;
+                EventHandler<ServiceCommandArgs> actual;
                 do
                 {
-                    @local = onCommand;
-                    EventHandler<ServiceCommandArgs> value3 =
-                        (EventHandler<ServiceCommandArgs>)Delegate.Remove(@local, value);
-                    value2 = Interlocked.CompareExchange(ref onCommand, value3, @local);
+                    original = onCommand;
+                    EventHandler<ServiceCommandArgs> updated =
+                        (EventHandler<ServiceCommandArgs>)Delegate.Remove(original, value);
+                    actual = Interlocked.CompareExchange(ref onCommand, updated, original);
                 }
-                while (value2 != @local);
+                while (actual != original);
             }
         }
 
@@ -208,7 +208,6 @@ namespace SupportLib.Services
                             string command = commandChain[0];
 
                             string argument = commandChain.Length == 2 ? commandChain[1] : null;
-                            string myCommand = command;
 
                             Logger.Write("Выполнение команды: " + command, Logger.MessageStatus.LogOnly);
                             if (command == "licenseKey")
@@ -224,7 +223,7 @@ namespace SupportLib.Services
                             }
                             else
                             {
-                                Instance.ExecuteCommand(myCommand, argument);
+                                Instance.ExecuteCommand(command, argument);
                                 Logger.Write("Команда передана на выполнение: " + command, Logger.MessageStatus.LogOnly);
                                 // Отправляем ответ обратно, чтобы сообщить, что команду мы получили.
                                 WritePipe(hFile, "ACK");
@@ -305,16 +304,16 @@ namespace SupportLib.Services
         /// <summary>
         /// Попробовать разобрать команду.
         /// </summary>
-        /// <param name="s">Команда.</param>
-        /// <param name="ic">Игнорировать ли регистр.</param>
-        /// <param name="b">Полученный тип команды.</param>
+        /// <param name="command">Команда.</param>
+        /// <param name="ignoreCase">Игнорировать ли регистр.</param>
+        /// <param name="result">Полученный тип команды.</param>
         /// <returns>Возвращает <b>true</b>, если получилось, <b>false</b>, если нет.</returns>
-        private bool ParseCommand(string s, bool ic, out InstallerServiceCommand b)
+        private bool ParseCommand(string command, bool ignoreCase, out InstallerServiceCommand result)
         {
-            b = InstallerServiceCommand.Next;
+            result = InstallerServiceCommand.Next;
             try
             {
-                b = (InstallerServiceCommand)Enum.Parse(typeof(InstallerServiceCommand), s, ic);
+                result = (InstallerServiceCommand)Enum.Parse(typeof(InstallerServiceCommand), command, ignoreCase);
                 return true;
             }
             catch (Exception)
