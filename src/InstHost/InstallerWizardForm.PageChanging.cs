@@ -163,7 +163,7 @@ namespace InstHost
 
                 if (e.PrevPage == supportWizardPage && e.Direction == Direction.Forward)
                 {
-                    __currentInstruction.Licenses.Add(mainSupportControl1.ProductLicense);
+                    __currentInstruction.Licenses.Add((ILicense)mainSupportControl1.ProductLicense);
                     e.Page = StartInstallationPage();
                 }
 
